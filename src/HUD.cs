@@ -416,9 +416,8 @@ public class HUD : MonoBehaviour
     
     public void PauseClicked()
     {
-        // Pause only opens from states below PAUSED, so repeated clicks do nothing while paused or
-        // later.
-        if(LevelController.Instance.state < ELevelState.PAUSED)
+        // Pause only opens while the level has not ended (intro, tutorial or game).
+        if(LevelController.Instance.state < LevelController.EState.ENDED)
             Facades<FlowFacade>.Instance.FollowLink("Pause");      
     }
     

@@ -137,7 +137,7 @@ public class LevelBox : MonoBehaviour {
 			return;
 		}
 		LevelLoader.Instance.levelToLoad = _levelNumber;
-		Dock dockResults = Facades<GUILayoutFacade>.Instance.GetDock("Results");
+		GUIScreenDock dockResults = Facades<GUILayoutFacade>.Instance.GetDock("Results");
 		// The results screen is told the level up front, and it reads the loaded level again when
 		// it activates.
 		dockResults.gameObject.GetComponent<ResultsScreen>().currentLevel = _levelNumber;

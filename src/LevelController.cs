@@ -409,7 +409,7 @@ public class LevelController : MonoBehaviour
 
     public void characterDied(Character character, Character.DeathType deathType)
     {
-        if (deathType == Character.DeathType.SLAYED && character.isAI)
+        if (deathType == Character.DeathType.HIT && character.isAI)
         {
             _numEnemiesKilled++;
             Facades<PlayerDataFacade>.Instance.AddXp(character.xpToGive);

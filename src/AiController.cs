@@ -1,0 +1,4 @@
+/// <summary>The controller of an enemy character.</summary>
+public class AiController : CharacterController
+{
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>Component, added by name, that keeps its GameObject across scene loads.</summary>
+public class DontDestroyOnLoad : MonoBehaviour
+{
+}

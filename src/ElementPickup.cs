@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>A pickup that turns the player into an element.</summary>
+public class ElementPickup : MonoBehaviour
+{
+	public EElement type;
+	public int xpToGive;
+}

@@ -1,0 +1,4 @@
+/// <summary>A GUI layout object.</summary>
+public interface IGUIObject
+{
+}
