@@ -90,9 +90,7 @@ namespace UnityEngine
 					if (i > 0)
 						line.Append(", ");
 					object a = args[i];
-					if (a is string)
-						line.Append('"').Append((string)a).Append('"');
-					else if (a is bool)
+					if (a is bool)
 						line.Append((bool)a ? "true" : "false");
 					else if (a is IFormattable)
 						line.Append(((IFormattable)a).ToString(null, CultureInfo.InvariantCulture));

@@ -322,10 +322,25 @@ namespace UnityEngine
 			string where = "?";
 			try
 			{
+				// the throwing method; when the throw is inside the runtime or this stand-in, the script method that called it
 				StackTrace trace = new StackTrace(e, false);
-				MethodBase m = trace.FrameCount > 0 ? trace.GetFrame(0).GetMethod() : null;
-				if (m != null)
-					where = Describe(m);
+				MethodBase found = null;
+				for (int i = 0; i < trace.FrameCount; i++)
+				{
+					MethodBase m = trace.GetFrame(i).GetMethod();
+					if (m == null || m.DeclaringType == null)
+						continue;
+					if (found == null)
+						found = m;
+					string assembly = m.DeclaringType.Assembly.GetName().Name;
+					if (m.DeclaringType.Assembly != typeof(Engine).Assembly && !assembly.StartsWith("System") && assembly != "mscorlib" && !assembly.StartsWith("Microsoft"))
+					{
+						found = m;
+						break;
+					}
+				}
+				if (found != null)
+					where = Describe(found);
 			}
 			catch (Exception)
 			{
