@@ -1,8 +1,23 @@
+using System.Xml.Linq;
+
 namespace DeepThought
 {
-	/// <summary>What the node factory hands a new Neuron besides its parent (for a dock, its GUIEd_Screen).</summary>
+	/// <summary>
+	/// What a neuron is built from: its type, name, value, markup and one creation parameter.
+	/// </summary>
 	public class CreationParameters
 	{
 		public object param;
+		public string type;
+		public string name;
+		public string value;
+		public XElement markup;
+
+		public CreationParameters(string type, string name, string value)
+		{
+			this.type = type;
+			this.name = name;
+			this.value = value;
+		}
 	}
 }

@@ -1,6 +1,12 @@
 using UnityEngine;
 
-/// <summary>Component, added by name, that keeps its GameObject across scene loads.</summary>
+/// <summary>
+/// Keeps its object alive across scene loads; added by name to the GUI cameras.
+/// </summary>
 public class DontDestroyOnLoad : MonoBehaviour
 {
+	void Awake()
+	{
+		DontDestroyOnLoad(gameObject);
+	}
 }

@@ -1,8 +1,12 @@
-/// <summary>Calls functions of the hosting web page.</summary>
+using UnityEngine;
+
+/// <summary>
+/// Hands calls to the hosting web page.
+/// </summary>
 public static class ExternalMessageHandler
 {
-	public static void ExternalCall(string functionName, string argument)
+	public static void ExternalCall(string function, string text)
 	{
-		throw new System.NotImplementedException("DeepThought core");
+		Application.ExternalCall(function, text);
 	}
 }

@@ -1,10 +1,12 @@
-/// <summary>Service locator: one registered instance per facade type.</summary>
+/// <summary>
+/// Finds the one registered instance of each facade; null until it registers.
+/// </summary>
 public static class Facades<T> where T : class
 {
 	public static T Instance { get; private set; }
 
-	public static void Register(T facade)
+	public static void Register(T instance)
 	{
-		throw new System.NotImplementedException("DeepThought core");
+		Instance = instance;
 	}
 }

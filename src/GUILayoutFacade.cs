@@ -1,3 +1,4 @@
+using UnityEngine;
 using DeepThought;
 
 /// <summary>Facade over the GUI screen docks: lookup, screen size and mouse input.</summary>
@@ -5,7 +6,8 @@ public class GUILayoutFacade : Neuron
 {
 	public GUILayoutFacade(Neuron parent, CreationParameters parameters) : base(parent, parameters)
 	{
-		throw new System.NotImplementedException("GUI");
+		// Registered as soon as it is built: GUIRenderFacade's constructor already reads the screen size.
+		Facades<GUILayoutFacade>.Register(this);
 	}
 
 	public enum Message
@@ -18,12 +20,12 @@ public class GUILayoutFacade : Neuron
 
 	public float ScreenWidth
 	{
-		get { throw new System.NotImplementedException("GUI"); }
+		get { return Screen.width; }
 	}
 
 	public float ScreenHeight
 	{
-		get { throw new System.NotImplementedException("GUI"); }
+		get { return Screen.height; }
 	}
 
 	public bool visible

@@ -1,16 +1,41 @@
+using System.Globalization;
+
 namespace DeepThought
 {
-	/// <summary>The value a Neuron holds, read as a number or an integer.</summary>
+	/// <summary>
+	/// The value of a neuron: text, read as a number, a whole number or a flag.
+	/// </summary>
 	public class NeuronValue
 	{
-		public int Int
+		public NeuronValue(string text)
 		{
-			get { throw new System.NotImplementedException("DeepThought core"); }
+			Text = text ?? "";
+		}
+
+		public string Text { get; set; }
+
+		public float Number
+		{
+			get
+			{
+				float number;
+				return float.TryParse(Text, NumberStyles.Float, CultureInfo.InvariantCulture, out number) ? number : 0f;
+			}
 		}
 
 		public float getNumber()
 		{
-			throw new System.NotImplementedException("DeepThought core");
+			return Number;
+		}
+
+		public int Int
+		{
+			get { return (int)Number; }
+		}
+
+		public bool Boolean
+		{
+			get { return Text == "true" || Text == "True" || Text == "1"; }
 		}
 	}
 }
