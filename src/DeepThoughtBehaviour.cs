@@ -64,12 +64,14 @@ public class DeepThoughtBehaviour : MonoBehaviour
 		Neuron.StaticInitialise();
 		BuildNumberWeb.StaticInitialise();
 		GUIRenderFacade.StaticInitialise();
+		GUILayoutFacade.StaticInitialise();
 		NeuronFactoryStore.add<GUIRenderFacade>("GUIRenderFacade");
 		NeuronFactoryStore.add<LevelDataFacade>("LevelDataFacade");
 		NeuronFactoryStore.add<PlayerDataFacade>("PlayerDataFacade");
 		NeuronFactoryStore.add<NinjagoUserAccountFacade>("NinjagoUserAccountFacade");
 		NeuronFactoryStore.add<TrackingFacade>("TrackingFacade");
 		NeuronFactoryStore.add<GUILayoutFacade>("GUILayoutFacade");
+		NeuronFactoryStore.add<LocalisationFacade>("LocalisationFacade");
 		NeuronFactoryStore.add<GUIVector2>("vector2");
 	}
 

@@ -74,6 +74,7 @@ public class TexturePack : MonoBehaviour
             if (split.Length != 2)
             {
                 Debug.LogError("Texture Pack Parse Error: " + texture.name);
+                continue;
             }
             string name = split[0].Trim();
             string content = split[1].Trim();
