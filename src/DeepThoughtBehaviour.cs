@@ -71,6 +71,8 @@ public class DeepThoughtBehaviour : MonoBehaviour
 		NeuronFactoryStore.add<TrackingFacade>("TrackingFacade");
 		NeuronFactoryStore.add<GUILayoutFacade>("GUILayoutFacade");
 		NeuronFactoryStore.add<GUIVector2>("vector2");
+		NeuronFactoryStore.add<AudioFacade>("AudioFacade");
+		NeuronFactoryStore.add<FlowFacade>("FlowFacade");
 	}
 
 	/// <summary>

@@ -38,11 +38,13 @@ public class OptionsScreen : MonoBehaviour {
 
 	private void OnMusicToggle() {
 		PlayerDataFacade playerData = Facades<PlayerDataFacade>.Instance;
+		playerData.MusicOn = !playerData.MusicOn;
 		noMusicIcon._object.visible = !playerData.MusicOn;
 	}
 
 	private void OnSfxToggle() {
 		PlayerDataFacade playerData = Facades<PlayerDataFacade>.Instance;
+		playerData.SfxOn = !playerData.SfxOn;
 		noSfxIcon._object.visible = !playerData.SfxOn;
 	}
 
