@@ -13,6 +13,14 @@ public static class Project
 	public static void Setup()
 	{
 		EngineHost.SetScreenSize(1024, 768);
+		// Tags need no list here: the stand-in takes any tag name.
 		EngineHost.SetLayerName(GUI_LAYER, "GUI");
+		EngineHost.SetLayerName(9, "Player");
+		EngineHost.SetLayerName(10, "Enemy");
+		EngineHost.SetLayerName(11, "Level Only");
+		EngineHost.SetLayerName(12, "Projectile");
+		EngineHost.SetLayerName(13, "Level");
+		Assets.Register();
+		MainScene.Register();
 	}
 }

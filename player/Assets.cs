@@ -1,0 +1,34 @@
+using UnityEngine;
+
+/// <summary>
+/// Blank placeholder assets under the paths the game loads: sounds, music and images.
+/// </summary>
+public static class Assets
+{
+	static readonly string[] Sounds =
+	{
+		"pl_footstep_01", "pl_footstep_02", "pl_footstep_03", "pl_footstep_04", "special_char_end", "pl_land",
+		"pl_roll", "gui_start", "gui_spend_point", "gui_level_up", "level_up", "gold_bell_appears", "gui_select",
+		"gui_navigate", "message_popup", "enemy_spawn_short"
+	};
+
+	static readonly string[] Music = { "Ninjago_Theme_02", "Ninjago_Battle_01" };
+
+	static readonly string[] Images = { "Loading/splash", "Loading/bar", "Loading/barCover" };
+
+	public static void Register()
+	{
+		foreach (string name in Sounds)
+		{
+			EngineHost.RegisterAsset("Sounds/" + name, new AudioClip { name = name });
+		}
+		foreach (string name in Music)
+		{
+			EngineHost.RegisterAsset("Music/" + name, new AudioClip { name = name, length = 120 });
+		}
+		foreach (string path in Images)
+		{
+			EngineHost.RegisterAsset(path, new Texture2D(4, 4) { name = path });
+		}
+	}
+}
