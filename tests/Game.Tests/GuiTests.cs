@@ -84,7 +84,6 @@ public class GuiTests
 		GameObject over = toggle.gameObject.transform.Find("Rollover").gameObject;
 		GameObject down = toggle.gameObject.transform.Find("Down").gameObject;
 		dock.active = true;
-		Facades<PlayerDataFacade>.Instance.MusicOn = false;
 
 		Point(toggle);
 		Assert.True(over.activeSelf);
