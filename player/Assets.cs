@@ -1,3 +1,4 @@
+using System.Xml.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -14,7 +15,7 @@ public static class Assets
 
 	static readonly string[] Music = { "Ninjago_Theme_02", "Ninjago_Battle_01" };
 
-	static readonly string[] Images = { "Loading/splash", "Loading/bar", "Loading/barCover" };
+	static readonly string[] Images = { "Loading/splash", "Loading/bar", "Loading/barCover", "AchievementUI/achiunlocked" };
 
 	public static void Register()
 	{
@@ -28,7 +29,20 @@ public static class Assets
 		}
 		foreach (string path in Images)
 		{
-			EngineHost.RegisterAsset(path, new Texture2D(4, 4) { name = path });
+			Image(path);
 		}
+		// Every image the GUI data names.
+		foreach (XElement element in XElement.Parse(((TextAsset)Resources.Load("DeepThought/gui")).text).Descendants())
+		{
+			if (element.Attribute("image") != null)
+			{
+				Image(element.Attribute("image").Value);
+			}
+		}
+	}
+
+	static void Image(string path)
+	{
+		EngineHost.RegisterAsset(path, new Texture2D(4, 4) { name = path });
 	}
 }

@@ -120,9 +120,10 @@ public class MainScene : MonoBehaviour
 	{
 		foreach (Neuron child in node.Children)
 		{
+			// Inited here: Button.InitAll finds only active buttons, and the docks' objects start inactive.
 			if (child is GUIObject && child.tryGetChild("Rollover") is GUIObject)
 			{
-				((GUIObject)child).gameObject.AddComponent<Button>();
+				((GUIObject)child).gameObject.AddComponent<Button>().Init();
 			}
 			AddButtons(child);
 		}
