@@ -270,6 +270,13 @@ public class FlowTests
 		Click("Leaderboard/back");
 		Assert.Equal("Stats", Flow.CurrentLocation);
 		Assert.False(Active("Leaderboard"));
+
+		// Reached from the loading screen (quitting a level to upgrade), Back still leads to the menu.
+		Flow.FollowLink("Back");
+		Flow.FollowLink("Play");
+		Flow.FollowLink("CharacterUpgrade");
+		Click("CharacterUpgrade/back");
+		Assert.Equal("MainMenu", Flow.CurrentLocation);
 	}
 
 	[Fact]
