@@ -1,7 +1,10 @@
+using System;
+using System.IO;
 using UnityEngine;
 
 /// <summary>
-/// Starts the game: sets the project up, loads "Main" and runs frames.
+/// Starts the game: sets the project up, loads "Main" and plays the typed commands, from standard
+/// input or from the file named as the argument.
 /// </summary>
 public static class Program
 {
@@ -10,6 +13,7 @@ public static class Program
 		EngineHost.PlayerPrefsPath = "game.prefs";
 		Project.Setup();
 		Application.LoadLevel("Main");
-		EngineHost.Run(5);
+		EngineHost.Run(0.1f);
+		Commands.Run(args.Length > 0 ? File.OpenText(args[0]) : Console.In);
 	}
 }
