@@ -14,5 +14,7 @@ public static class Project
 	{
 		EngineHost.SetScreenSize(1024, 768);
 		EngineHost.SetLayerName(GUI_LAYER, "GUI");
+		Levels.SetPhysics();
+		Levels.Register();
 	}
 }

@@ -1,27 +1,32 @@
 using UnityEngine;
 
-/// <summary>The input of a Character: which moves are pressed.</summary>
-public class CharacterController : MonoBehaviour
+/// <summary>The input of a Character: which moves are pressed; a locked controller presses nothing.</summary>
+public abstract class CharacterController : MonoBehaviour
 {
 	public bool isLocked;
 
-	public virtual bool isLeftPressed
+	public bool isLeftPressed
 	{
-		get { throw new System.NotImplementedException("A level"); }
+		get { return !isLocked && left; }
 	}
 
-	public virtual bool isRightPressed
+	public bool isRightPressed
 	{
-		get { throw new System.NotImplementedException("A level"); }
+		get { return !isLocked && right; }
 	}
 
-	public virtual bool isJumpPressed
+	public bool isJumpPressed
 	{
-		get { throw new System.NotImplementedException("A level"); }
+		get { return !isLocked && jump; }
 	}
 
-	public virtual bool isAttackPressed
+	public bool isAttackPressed
 	{
-		get { throw new System.NotImplementedException("A level"); }
+		get { return !isLocked && attack; }
 	}
+
+	protected abstract bool left { get; }
+	protected abstract bool right { get; }
+	protected abstract bool jump { get; }
+	protected abstract bool attack { get; }
 }

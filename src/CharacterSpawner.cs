@@ -1,15 +1,19 @@
 using UnityEngine;
 
-/// <summary>Spawns characters at its position.</summary>
+/// <summary>Spawns characters at its position, under the level controller.</summary>
 public class CharacterSpawner : MonoBehaviour
 {
 	public GameObject spawn(GameObject prefab)
 	{
-		throw new System.NotImplementedException("A level");
+		GameObject obj = (GameObject)Instantiate(prefab, transform.position, Quaternion.identity);
+		obj.transform.parent = LevelController.Instance.transform;
+		obj.GetComponent<Character>().parentSpawner = this;
+		return obj;
 	}
 
-	public GameObject spawn(GameObject prefab, float delay, string sound)
+	public GameObject spawn(GameObject prefab, float volume, string sound)
 	{
-		throw new System.NotImplementedException("A level");
+		Facades<AudioFacade>.Instance.PlaySound(sound, volume);
+		return spawn(prefab);
 	}
 }

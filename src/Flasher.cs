@@ -1,10 +1,25 @@
 using UnityEngine;
 
-/// <summary>Flashes a character when it is hit.</summary>
+/// <summary>Flashes a character's renderers red for a moment when it is hit.</summary>
 public class Flasher : MonoBehaviour
 {
+	private const float FLASH_TIME = 0.1f;
+
 	public void HitFlash()
 	{
-		throw new System.NotImplementedException("A level");
+		SetColour(Color.red);
+		CancelInvoke("EndFlash");
+		Invoke("EndFlash", FLASH_TIME);
+	}
+
+	private void EndFlash()
+	{
+		SetColour(Color.white);
+	}
+
+	private void SetColour(Color colour)
+	{
+		foreach (Renderer r in GetComponentsInChildren<Renderer>())
+			r.material.color = colour;
 	}
 }

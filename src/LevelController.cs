@@ -394,7 +394,7 @@ public class LevelController : MonoBehaviour
 
         // The bell is queued only once all four elements are collected and no bell is already out.
         if (hasCollectedAllElements && bellSpawner.lastObjectSpawned == null
-            && HUD.Instance.IsInvoking("SpawnBell") == false)
+            && IsInvoking("SpawnBell") == false)
         {
             HUD.Instance.PulseElements();
             Invoke("SpawnBell", 0.5f);

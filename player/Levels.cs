@@ -1,0 +1,94 @@
+using UnityEngine;
+
+/// <summary>
+/// The scenes "level1".."level6": the geometry, the markers and spawners the level controller looks up, and the
+/// level's controller; with the physics settings they rely on.
+/// </summary>
+public static class Levels
+{
+	public const int LEVEL_ONLY_LAYER = 9;
+	public const int PLAYER_LAYER = 10;
+	public const int ENEMY_LAYER = 11;
+	public const int PROJECTILE_LAYER = 12;
+	// "Ignore Raycast": the volumes characters pass through, out of the sensors' way.
+	const int VOLUME_LAYER = 2;
+	const float DEPTH = 4;
+
+	/// <summary>Layers, their collisions and gravity: the characters' sensors meet only level geometry (Default).</summary>
+	public static void SetPhysics()
+	{
+		EngineHost.SetLayerName(LEVEL_ONLY_LAYER, "Level Only");
+		EngineHost.SetLayerName(PLAYER_LAYER, "Player");
+		EngineHost.SetLayerName(ENEMY_LAYER, "Enemy");
+		EngineHost.SetLayerName(PROJECTILE_LAYER, "Projectile");
+		for (int layer = 1; layer < 32; layer++)
+			Physics.IgnoreLayerCollision(LEVEL_ONLY_LAYER, layer);
+		// A jump (Character.jumpHeight is its launch speed) rises about 3 units, under a roll's fall height.
+		Physics.gravity = Vector3.up * -50;
+	}
+
+	public static void Register()
+	{
+		Prefabs.Register();
+		for (int n = 1; n <= 6; n++)
+		{
+			int level = n;
+			EngineHost.RegisterScene("level" + level, () => Build(level));
+		}
+	}
+
+	/// <summary>Floors either side of a gap to fall through, walls to climb at both ends, a ledge over the gap.</summary>
+	static void Build(int level)
+	{
+		Box("FloorLeft", new Vector3(-6, -1), new Vector3(20, 2));
+		Box("FloorRight", new Vector3(12, -1), new Vector3(8, 2));
+		Box("WallLeft", new Vector3(-16.5f, 4), new Vector3(1, 10));
+		Box("WallRight", new Vector3(16.5f, 4), new Vector3(1, 10));
+		Box("Ledge", new Vector3(6, 3.25f), new Vector3(6, 0.5f));
+
+		Marker("PlayerRespawn", new Vector3(-4, 0), "Untagged").AddComponent<CharacterSpawner>();
+		Marker("CamIntroStartPos", new Vector3(0, 12, -10), "Untagged").transform.eulerAngles = new Vector3(30, 0, 0);
+		Marker("BellSpawner", new Vector3(6, 5), "Untagged").AddComponent<Spawner>();
+		// Bosses come only from the top one, on the ledge.
+		foreach (Vector3 at in new Vector3[] { new Vector3(-13, 0), new Vector3(13, 0), new Vector3(6, 3.5f) })
+			Marker("EnemySpawner", at, "Enemy Spawner").AddComponent<CharacterSpawner>();
+		foreach (Vector3 at in new Vector3[] { new Vector3(-10, 1), new Vector3(12, 1) })
+			Marker("ElementSpawner", at, "Element Spawner").AddComponent<Spawner>();
+
+		GameObject emitter = Volume("EnvironmentEmitter", new Vector3(0, 1), new Vector3(2, 2));
+		emitter.tag = "Environment Emitter";
+		emitter.AddComponent<ParticleSystem>();
+		emitter.AddComponent<EnvironmentEmitterTrigger>().particlesToEmit = 20;
+		Volume("DoubleJumpEnabler", new Vector3(6, 1), new Vector3(4, 4)).AddComponent<DoubleJumpEnabler>();
+
+		// The loading splash, if any, goes once the level is in.
+		GameObject loadingMusic = new GameObject("DestroyLoadingMusic");
+		loadingMusic.AddComponent<DestroyLoadingMusic>();
+		loadingMusic.AddComponent<SendSignalsOnAwakeCheckPlatform>().targets = new GameObject[] { loadingMusic };
+
+		Object.Instantiate(Resources.Load("LevelControllers/LevelController_" + level));
+	}
+
+	static GameObject Marker(string name, Vector3 position, string tag)
+	{
+		GameObject obj = new GameObject(name);
+		obj.transform.position = position;
+		obj.tag = tag;
+		return obj;
+	}
+
+	static GameObject Box(string name, Vector3 centre, Vector2 size)
+	{
+		GameObject obj = Marker(name, centre, "Untagged");
+		obj.AddComponent<BoxCollider>().size = new Vector3(size.x, size.y, DEPTH);
+		return obj;
+	}
+
+	static GameObject Volume(string name, Vector3 centre, Vector2 size)
+	{
+		GameObject obj = Box(name, centre, size);
+		obj.layer = VOLUME_LAYER;
+		obj.GetComponent<BoxCollider>().isTrigger = true;
+		return obj;
+	}
+}
