@@ -37,29 +37,33 @@ public static class Levels
 		}
 	}
 
-	/// <summary>Floors either side of a gap to fall through, walls to climb at both ends, a ledge over the gap.</summary>
+	/// <summary>
+	/// Floors either side of a gap to fall through, a block to climb, walls too high to climb out over at both ends,
+	/// a ledge over the gap.
+	/// </summary>
 	static void Build(int level)
 	{
 		Box("FloorLeft", new Vector3(-6, -1), new Vector3(20, 2));
 		Box("FloorRight", new Vector3(12, -1), new Vector3(8, 2));
-		Box("WallLeft", new Vector3(-16.5f, 4), new Vector3(1, 10));
-		Box("WallRight", new Vector3(16.5f, 4), new Vector3(1, 10));
+		Box("WallLeft", new Vector3(-16.5f, 19), new Vector3(1, 40));
+		Box("WallRight", new Vector3(16.5f, 19), new Vector3(1, 40));
+		Box("Block", new Vector3(-15, 2), new Vector3(2, 4));
 		Box("Ledge", new Vector3(6, 3.25f), new Vector3(6, 0.5f));
 
 		Marker("PlayerRespawn", new Vector3(-4, 0), "Untagged").AddComponent<CharacterSpawner>();
 		Marker("CamIntroStartPos", new Vector3(0, 12, -10), "Untagged").transform.eulerAngles = new Vector3(30, 0, 0);
 		Marker("BellSpawner", new Vector3(6, 5), "Untagged").AddComponent<Spawner>();
 		// Bosses come only from the top one, on the ledge.
-		foreach (Vector3 at in new Vector3[] { new Vector3(-13, 0), new Vector3(13, 0), new Vector3(6, 3.5f) })
+		foreach (Vector3 at in new Vector3[] { new Vector3(-12, 0), new Vector3(13, 0), new Vector3(6, 3.5f) })
 			Marker("EnemySpawner", at, "Enemy Spawner").AddComponent<CharacterSpawner>();
-		foreach (Vector3 at in new Vector3[] { new Vector3(-10, 1), new Vector3(12, 1) })
+		foreach (Vector3 at in new Vector3[] { new Vector3(-6, 1), new Vector3(12, 1) })
 			Marker("ElementSpawner", at, "Element Spawner").AddComponent<Spawner>();
 
 		GameObject emitter = Volume("EnvironmentEmitter", new Vector3(0, 1), new Vector3(2, 2));
 		emitter.tag = "Environment Emitter";
 		emitter.AddComponent<ParticleSystem>();
 		emitter.AddComponent<EnvironmentEmitterTrigger>().particlesToEmit = 20;
-		Volume("DoubleJumpEnabler", new Vector3(6, 1), new Vector3(4, 4)).AddComponent<DoubleJumpEnabler>();
+		Volume("DoubleJumpEnabler", new Vector3(0, 6), new Vector3(4, 4)).AddComponent<DoubleJumpEnabler>();
 
 		// The loading splash, if any, goes once the level is in.
 		GameObject loadingMusic = new GameObject("DestroyLoadingMusic");

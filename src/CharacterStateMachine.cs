@@ -137,6 +137,8 @@ public class CharacterStateMachine
 					updateAirborne(jumpPressed);
 				break;
 			case EState.FALL:
+				// Still rising off a climb counts toward the fall's height.
+				character.lastJumpApex = Mathf.Max(character.lastJumpApex, character.container.position.y);
 				if (colliders.isGrounded)
 					character.land();
 				else
