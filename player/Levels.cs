@@ -23,6 +23,9 @@ public static class Levels
 		EngineHost.SetLayerName(PROJECTILE_LAYER, "Projectile");
 		for (int layer = 1; layer < 32; layer++)
 			Physics.IgnoreLayerCollision(LEVEL_ONLY_LAYER, layer);
+		// Characters pass through each other: only attacks and the level stop them.
+		Physics.IgnoreLayerCollision(ENEMY_LAYER, ENEMY_LAYER);
+		Physics.IgnoreLayerCollision(ENEMY_LAYER, PLAYER_LAYER);
 		// A jump (Character.jumpHeight is its launch speed) rises about 3 units, under a roll's fall height.
 		Physics.gravity = Vector3.up * -50;
 	}
@@ -54,7 +57,7 @@ public static class Levels
 		Marker("CamIntroStartPos", new Vector3(0, 12, -10), "Untagged").transform.eulerAngles = new Vector3(30, 0, 0);
 		Marker("BellSpawner", new Vector3(6, 5), "Untagged").AddComponent<Spawner>();
 		// Bosses come only from the top one, on the ledge.
-		foreach (Vector3 at in new Vector3[] { new Vector3(-12, 0), new Vector3(13, 0), new Vector3(6, 3.5f) })
+		foreach (Vector3 at in new Vector3[] { new Vector3(-12, 0), new Vector3(2, 0), new Vector3(6, 3.5f) })
 			Marker("EnemySpawner", at, "Enemy Spawner").AddComponent<CharacterSpawner>();
 		foreach (Vector3 at in new Vector3[] { new Vector3(-6, 1), new Vector3(12, 1) })
 			Marker("ElementSpawner", at, "Element Spawner").AddComponent<Spawner>();
