@@ -6,26 +6,18 @@ using UnityEngine;
 /// </summary>
 public static class Levels
 {
-	public const int LEVEL_ONLY_LAYER = 9;
-	public const int PLAYER_LAYER = 10;
-	public const int ENEMY_LAYER = 11;
-	public const int PROJECTILE_LAYER = 12;
-	// "Ignore Raycast": the volumes characters pass through, out of the sensors' way.
-	const int VOLUME_LAYER = 2;
 	const float DEPTH = 4;
 
-	/// <summary>Layers, their collisions and gravity: the characters' sensors meet only level geometry (Default).</summary>
+	/// <summary>Layer collisions and gravity: the characters' sensors meet only level geometry (layer "Level").</summary>
 	public static void SetPhysics()
 	{
-		EngineHost.SetLayerName(LEVEL_ONLY_LAYER, "Level Only");
-		EngineHost.SetLayerName(PLAYER_LAYER, "Player");
-		EngineHost.SetLayerName(ENEMY_LAYER, "Enemy");
-		EngineHost.SetLayerName(PROJECTILE_LAYER, "Projectile");
-		for (int layer = 1; layer < 32; layer++)
-			Physics.IgnoreLayerCollision(LEVEL_ONLY_LAYER, layer);
+		int levelOnly = LayerMask.NameToLayer("Level Only");
+		for (int layer = 0; layer < 32; layer++)
+			Physics.IgnoreLayerCollision(levelOnly, layer, layer != LayerMask.NameToLayer("Level"));
 		// Characters pass through each other: only attacks and the level stop them.
-		Physics.IgnoreLayerCollision(ENEMY_LAYER, ENEMY_LAYER);
-		Physics.IgnoreLayerCollision(ENEMY_LAYER, PLAYER_LAYER);
+		int enemy = LayerMask.NameToLayer("Enemy");
+		Physics.IgnoreLayerCollision(enemy, enemy);
+		Physics.IgnoreLayerCollision(enemy, LayerMask.NameToLayer("Player"));
 		// A jump (Character.jumpHeight is its launch speed) rises about 3 units, under a roll's fall height.
 		Physics.gravity = Vector3.up * -50;
 	}
@@ -62,11 +54,11 @@ public static class Levels
 		foreach (Vector3 at in new Vector3[] { new Vector3(-6, 1), new Vector3(12, 1) })
 			Marker("ElementSpawner", at, "Element Spawner").AddComponent<Spawner>();
 
-		GameObject emitter = Volume("EnvironmentEmitter", new Vector3(0, 1), new Vector3(2, 2));
+		GameObject emitter = Box("EnvironmentEmitter", new Vector3(0, 1), new Vector3(2, 2), true);
 		emitter.tag = "Environment Emitter";
 		emitter.AddComponent<ParticleSystem>();
 		emitter.AddComponent<EnvironmentEmitterTrigger>().particlesToEmit = 20;
-		Volume("DoubleJumpEnabler", new Vector3(0, 6), new Vector3(4, 4)).AddComponent<DoubleJumpEnabler>();
+		Box("DoubleJumpEnabler", new Vector3(0, 6), new Vector3(4, 4), true).AddComponent<DoubleJumpEnabler>();
 
 		// The loading splash, if any, goes once the level is in.
 		GameObject loadingMusic = new GameObject("DestroyLoadingMusic");
@@ -84,18 +76,15 @@ public static class Levels
 		return obj;
 	}
 
-	static GameObject Box(string name, Vector3 centre, Vector2 size)
+	/// <summary>Level geometry, or a trigger volume characters pass through.</summary>
+	static GameObject Box(string name, Vector3 centre, Vector2 size, bool isTrigger = false)
 	{
 		GameObject obj = Marker(name, centre, "Untagged");
-		obj.AddComponent<BoxCollider>().size = new Vector3(size.x, size.y, DEPTH);
-		return obj;
-	}
-
-	static GameObject Volume(string name, Vector3 centre, Vector2 size)
-	{
-		GameObject obj = Box(name, centre, size);
-		obj.layer = VOLUME_LAYER;
-		obj.GetComponent<BoxCollider>().isTrigger = true;
+		BoxCollider box = obj.AddComponent<BoxCollider>();
+		box.size = new Vector3(size.x, size.y, DEPTH);
+		box.isTrigger = isTrigger;
+		if (!isTrigger)
+			obj.layer = LayerMask.NameToLayer("Level");
 		return obj;
 	}
 }

@@ -73,6 +73,8 @@ public class DeepThoughtBehaviour : MonoBehaviour
 		NeuronFactoryStore.add<GUILayoutFacade>("GUILayoutFacade");
 		NeuronFactoryStore.add<LocalisationFacade>("LocalisationFacade");
 		NeuronFactoryStore.add<GUIVector2>("vector2");
+		NeuronFactoryStore.add<AudioFacade>("AudioFacade");
+		NeuronFactoryStore.add<FlowFacade>("FlowFacade");
 	}
 
 	/// <summary>
