@@ -233,7 +233,8 @@ public class LevelController : MonoBehaviour
             }
         }
 
-        if ( state == EState.GAME && Keys.pause)
+        // Time stood still this frame when the pause screen has just closed on this same key press.
+        if ( state == EState.GAME && Keys.pause && Time.deltaTime > 0)
             Facades<FlowFacade>.Instance.FollowLink("Pause");
 
         if (Keys.spawnBell)
