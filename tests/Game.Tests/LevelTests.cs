@@ -248,4 +248,37 @@ public class LevelTests
 		Run(0.1f);
 		Assert.Equal(LevelDataFacade.Medal.Bronze, Data.GetMedal(1));
 	}
+
+	[Fact]
+	public void AJumpNeedsTheGroundTheDoubleJumpComesOnceUntilLandingAndAClimbStopsWhenItsTimeRunsOut()
+	{
+		Play();
+		Run(8);
+		// Onto the block and against the wall above it, too high to climb over.
+		EngineHost.SetKey(KeyCode.LeftArrow, true);
+		Run(1.5f);
+		Hold(KeyCode.UpArrow, 0.1f);
+		Run(1);
+		Assert.Equal(EState.IDLE, State);
+		Assert.Equal(4, Y, 0.1);
+
+		Hold(KeyCode.UpArrow, 0.1f);
+		Assert.Equal(EState.WALL_CLIMB, State);
+		Run(1.9f);
+		Assert.Equal(EState.WALL_CLIMB, State);
+		Run(0.2f);
+		Assert.Equal(EState.FALL, State);
+		Hold(KeyCode.UpArrow, 0.1f);
+		Assert.Equal(EState.DOUBLE_JUMP, State);
+		Run(0.5f);
+		Hold(KeyCode.UpArrow, 0.1f);
+		Assert.Equal(EState.FALL, State);
+		Assert.True(Player.container.rigidbody.velocity.y < 0);
+
+		Run(2);
+		Assert.Equal(EState.IDLE, State);
+		Assert.False(Player.hasDoubleJumped);
+		Hold(KeyCode.UpArrow, 0.1f);
+		Assert.Equal(EState.WALL_CLIMB, State);
+	}
 }
