@@ -22,5 +22,7 @@ public static class Project
 		EngineHost.SetLayerName(13, "Level");
 		Assets.Register();
 		MainScene.Register();
+		Levels.SetPhysics();
+		Levels.Register();
 	}
 }

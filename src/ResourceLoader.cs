@@ -20,7 +20,7 @@ public class ResourceLoader
 			
 			if(prefab)
 			{
-				prefabRefs.Add(path, prefab);
+				prefabRefs[path] = prefab;
 			}
 		}
 		
