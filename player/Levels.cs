@@ -51,7 +51,7 @@ public static class Levels
 		// Bosses come only from the top one, on the ledge.
 		foreach (Vector3 at in new Vector3[] { new Vector3(-12, 0), new Vector3(2, 0), new Vector3(6, 3.5f) })
 			Marker("EnemySpawner", at, "Enemy Spawner").AddComponent<CharacterSpawner>();
-		foreach (Vector3 at in new Vector3[] { new Vector3(-6, 1), new Vector3(12, 1) })
+		foreach (Vector3 at in new Vector3[] { new Vector3(4, 4.5f), new Vector3(11, 1), new Vector3(8, 4.5f), new Vector3(15, 1) })
 			Marker("ElementSpawner", at, "Element Spawner").AddComponent<Spawner>();
 
 		GameObject emitter = Box("EnvironmentEmitter", new Vector3(0, 1), new Vector3(2, 2), true);
@@ -65,6 +65,7 @@ public static class Levels
 		loadingMusic.AddComponent<DestroyLoadingMusic>();
 		loadingMusic.AddComponent<SendSignalsOnAwakeCheckPlatform>().targets = new GameObject[] { loadingMusic };
 
+		Combat.Build();
 		Object.Instantiate(Resources.Load("LevelControllers/LevelController_" + level));
 	}
 

@@ -31,6 +31,7 @@ public static class Prefabs
 		TransformSmoke();
 		for (int level = 1; level <= 6; level++)
 			LevelController(level);
+		Combat.Register();
 	}
 
 	static AnimationClip[] CharacterClips()

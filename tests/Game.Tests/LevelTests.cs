@@ -23,6 +23,8 @@ public class LevelTests
 		Run(0.1f);
 		if (played)
 			Data.RecordLevelStats(1, 0, 0, 10);
+		// Nothing hurts the player: fights are the combat tests' part.
+		ResourceLoader.GetPrefabRef("Characters/Character_GRASS").GetComponent<Character>().isAlwaysInvincible = true;
 		if (setUp != null)
 			setUp();
 		Press(KeyCode.Space);
