@@ -69,7 +69,7 @@ public class LightningPlayerCollision : MonoBehaviour
 		// Knockback
 		Vector3 knockback = new Vector3(Mathf.Sign(lp.rigidbody.velocity.x) * lp.knockback.x, lp.knockback.y);
 		character.hit(lp.hitPoints,knockback);
-		SendMessageUpwards("CharacterHit",SendMessageOptions.DontRequireReceiver);
+		SendMessage("CharacterHit",SendMessageOptions.DontRequireReceiver);
 
 		// Clean Up
 		enabled = false;

@@ -38,10 +38,4 @@ public class LightningProjectile : MonoBehaviour
 	{
 		gameObject.SetActive(false);
 	}
-
-	/// <summary>Sent up by its collision on a strike: the screen shakes a little.</summary>
-	private void CharacterHit()
-	{
-		LevelController.Instance.ShakeScreen(0.5f);
-	}
 }

@@ -329,8 +329,9 @@ namespace UnityEngine
 				}
 			}
 			List<Pair> exits = new List<Pair>();
+			// as Unity 4, a pair whose collider was destroyed, disabled or deactivated gets no exit
 			foreach (KeyValuePair<(long, long), Pair> old in current)
-				if (!next.ContainsKey(old.Key))
+				if (!next.ContainsKey(old.Key) && live.Contains(old.Value.a) && live.Contains(old.Value.b))
 					exits.Add(old.Value);
 			Dictionary<(long, long), Pair> previous = current;
 			current = next;
