@@ -1,18 +1,64 @@
+using System.Collections.Generic;
 using DeepThought;
 
 namespace Windows
 {
-	/// <summary>An `achievement` node, holding its Achievement.</summary>
+	/// <summary>
+	/// An `achievement` node, holding its Achievement; each tick it announces a change of progress
+	/// and a completion to the tree, and at load an achievement already complete.
+	/// </summary>
 	public class AchievementNode : Neuron
 	{
+		private float _progress;
+
 		public AchievementNode(Neuron parent, CreationParameters parameters) : base(parent, parameters)
 		{
-			throw new System.NotImplementedException("Achievements");
+			List<Neuron> requirementNodes = new List<Neuron>();
+			getChildren("requirement", requirementNodes);
+			List<AchievementRequirement> requirements = new List<AchievementRequirement>();
+			foreach (Neuron node in requirementNodes)
+			{
+				requirements.Add(new AchievementRequirement(node));
+			}
+			Neuron tags = tryGetChild("tags");
+			AchievementReference = new Achievement(getName(), tags != null ? tags.Text : "", requirements);
 		}
 
-		public Achievement AchievementReference
+		public static void StaticInitialise()
 		{
-			get { throw new System.NotImplementedException("Achievements"); }
+			NeuronFactoryStore.add<AchievementNode>("achievement");
+		}
+
+		public Achievement AchievementReference { get; private set; }
+
+		public override void onMessage(Neuron messageItem, Neuron resultItem)
+		{
+			base.onMessage(messageItem, resultItem);
+			switch (messageItem.getName())
+			{
+			case INITIALISE_STRING:
+				_progress = AchievementReference.Progress;
+				if (_progress >= 1)
+				{
+					Announce("onAchievementCompleteFromSave");
+				}
+				break;
+			case TICK_STRING:
+				float progress = AchievementReference.Progress;
+				if (progress != _progress)
+				{
+					_progress = progress;
+					Announce(progress >= 1 ? "onAchievementComplete" : "onAchievementUpdate");
+				}
+				break;
+			}
+		}
+
+		private void Announce(string message)
+		{
+			Neuron item = Neuron.Message(message);
+			item.addChild("achievementName", "achievementName", getName());
+			getRoot().onMessage(item, null);
 		}
 	}
 }

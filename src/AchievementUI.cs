@@ -40,7 +40,7 @@ public class AchievementUI : Neuron
     private void OnAchievementComplete(Neuron messageItem)
     {
         string str = messageItem.getChild("achievementName").Text;
-        Achievement achj = null;
+        Achievement achj = Achievement.Find(str);
         if(achj == null ) { return; }
         // Each row in the dock is named after its achievement key in Initialise, so the key is
         // what finds the row here.
@@ -56,7 +56,7 @@ public class AchievementUI : Neuron
     private void OnAchievementUpdate(Neuron messageItem)
     {
         string str = messageItem.getChild("achievementName").Text;
-        Achievement achj = null;
+        Achievement achj = Achievement.Find(str);
         if(achj == null) { return; }
         Neuron ach = this._dock.getChild(achj.Key);
         float log = Mathf.Round(achj.Progress * 100);
@@ -66,8 +66,8 @@ public class AchievementUI : Neuron
 
     /// <summary>
     /// Marks each completed requirement that points at another achievement by setting its label to
-    /// the key followed by "[X]". The label is looked up by that key, which matches the child names
-    /// built in Initialise.
+    /// the key followed by "[X]". The label is looked up by that key in the row's "Subs" container,
+    /// where Initialise builds it.
     /// </summary>
     private void refeshSubRequirement(Neuron guiObj, Achievement achi)
     {
@@ -79,7 +79,7 @@ public class AchievementUI : Neuron
                 if(node.getType() == "achievement") {
                     AchievementNode subAchievement = (AchievementNode)node;
                     string myText = subAchievement.AchievementReference.Key;
-                    guiObj.getChild(myText).getChild("textid").Text = myText + "[X]";
+                    guiObj.getChild("Subs").getChild(myText).getChild("textid").Text = myText + "[X]";
                 }
             }
         }
@@ -95,7 +95,7 @@ public class AchievementUI : Neuron
         this._dock = getParent() as GUIScreenDock;
         this._template = this._dock.getChild("AchievementLoader") as GUILoader;
         Debug.Log("Initialising " + this._dock.getName());
-        List<Achievement> achivements = null;
+        List<Achievement> achivements = Achievement.All;
         if (achivements == null) { return; }
         for (int index = 0; index < achivements.Count; ++index)
         {

@@ -65,6 +65,7 @@ public class DeepThoughtBehaviour : MonoBehaviour
 		BuildNumberWeb.StaticInitialise();
 		GUIRenderFacade.StaticInitialise();
 		GUILayoutFacade.StaticInitialise();
+		Windows.AchievementNode.StaticInitialise();
 		NeuronFactoryStore.add<GUIRenderFacade>("GUIRenderFacade");
 		NeuronFactoryStore.add<LevelDataFacade>("LevelDataFacade");
 		NeuronFactoryStore.add<PlayerDataFacade>("PlayerDataFacade");

@@ -200,13 +200,16 @@ public class GuiTests
 
 		GUIScreenDock dock = Dock("Achievements");
 		GUILoader loader = (GUILoader)dock.getChild("AchievementLoader");
+		List<Neuron> rows = new List<Neuron>();
+		dock.getChildren("uiobj", rows);
+		int before = rows.Count;
 		loader.LoadUnder(dock);
 		GUIObject first = (GUIObject)loader.Root;
 		loader.LoadUnder(dock);
 		GUIObject row = (GUIObject)loader.Root;
-		List<Neuron> rows = new List<Neuron>();
+		rows.Clear();
 		dock.getChildren("uiobj", rows);
-		Assert.Equal(2, rows.FindAll(r => r.tryGetChild("AchievementProgress") != null).Count);
+		Assert.Equal(before + 2, rows.Count);
 		Assert.NotSame(first.gameObject, row.gameObject);
 		Assert.Same(dock.gameObject.transform, row.gameObject.transform.parent);
 
