@@ -76,6 +76,7 @@ public class DeepThoughtBehaviour : MonoBehaviour
 		NeuronFactoryStore.add<GUIVector2>("vector2");
 		NeuronFactoryStore.add<AudioFacade>("AudioFacade");
 		NeuronFactoryStore.add<FlowFacade>("FlowFacade");
+		NeuronFactoryStore.add<GameScreen>("GameScreen");
 	}
 
 	/// <summary>
