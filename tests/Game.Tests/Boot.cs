@@ -20,6 +20,7 @@ public static class Boot
 	public static void Engine(bool keepSave = false)
 	{
 		EngineHost.Reset();
+		EngineHost.SetSeed(1);
 		if (!keepSave)
 		{
 			File.Delete(SaveFile);
