@@ -56,7 +56,7 @@ namespace Windows
 
 		private void Announce(string message)
 		{
-			Neuron item = Neuron.Message(message);
+			Neuron item = Neuron.CreateMessage(message);
 			item.addChild("achievementName", "achievementName", getName());
 			getRoot().onMessage(item, null);
 		}

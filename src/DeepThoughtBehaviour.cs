@@ -37,7 +37,7 @@ public class DeepThoughtBehaviour : MonoBehaviour
 		CreationParameters parameters = new CreationParameters(markup.Name.LocalName, "root", "");
 		parameters.markup = markup;
 		_root = new Neuron(null, parameters);
-		_root.onMessage(Neuron.Message(Neuron.INITIALISE_STRING), null);
+		_root.onMessage(Neuron.CreateMessage(Neuron.INITIALISE_STRING), null);
 	}
 
 	void Start()
@@ -56,7 +56,7 @@ public class DeepThoughtBehaviour : MonoBehaviour
 		{
 			return;
 		}
-		_root.onMessage(Neuron.Message(Neuron.TICK_STRING), null);
+		_root.onMessage(Neuron.CreateMessage(Neuron.TICK_STRING), null);
 	}
 
 	private static void RegisterTypes()

@@ -35,7 +35,7 @@ public class GUILayoutFacade : Neuron
 		Facades<GUILayoutFacade>.Register(this);
 	}
 
-	public new enum Message
+	public enum Message
 	{
 		Activate,
 		Deactivate,
@@ -125,7 +125,7 @@ public class GUILayoutFacade : Neuron
 			{
 				_shown.Add(dock);
 			}
-			dock.onMessage(Neuron.Message(message == Message.Activate ? ACTIVATE_STRING : DEACTIVATE_STRING), null);
+			dock.onMessage(Neuron.CreateMessage(message == Message.Activate ? ACTIVATE_STRING : DEACTIVATE_STRING), null);
 		}
 	}
 

@@ -34,6 +34,6 @@ public class GUILoader : Neuron
 		CreationParameters parameters = new CreationParameters("uiobj", name != null ? name.Value : "uiobj", "");
 		parameters.markup = _template;
 		_root = NeuronFactoryStore.create("uiobj", dock, parameters);
-		_root.onMessage(Neuron.Message(INITIALISE_STRING), null);
+		_root.onMessage(Neuron.CreateMessage(INITIALISE_STRING), null);
 	}
 }

@@ -52,7 +52,7 @@ namespace DeepThought
 		/// <summary>
 		/// A message neuron, named after the message; its children are the arguments.
 		/// </summary>
-		public static Neuron Message(string name)
+		public static Neuron CreateMessage(string name)
 		{
 			return new Neuron(null, new CreationParameters(name, name, ""));
 		}

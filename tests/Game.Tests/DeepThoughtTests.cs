@@ -181,7 +181,7 @@ public class DeepThoughtTests
 		Probe inside = (Probe)root.getNeuron("g/inside");
 		Probe beside = (Probe)root.getChild("beside");
 
-		root.getChild("g").onMessage(Neuron.Message("ping"), null);
+		root.getChild("g").onMessage(Neuron.CreateMessage("ping"), null);
 		inside.getChild("leaf").Number = 2;
 
 		Assert.Equal(new[] { "ping", "change g/inside/leaf" }, inside.heard);
