@@ -10,7 +10,9 @@ public static class Assets
 	{
 		"pl_footstep_01", "pl_footstep_02", "pl_footstep_03", "pl_footstep_04", "special_char_end", "pl_land",
 		"pl_roll", "gui_start", "gui_spend_point", "gui_level_up", "level_up", "gold_bell_appears", "gui_select",
-		"gui_navigate", "message_popup", "enemy_spawn_short"
+		"gui_navigate", "message_popup", "enemy_spawn_short",
+		// Those the prefabs' character and level controller fields name.
+		"pl_transform", "pl_attack", "pl_hit", "pl_death", "en_attack", "en_hit", "en_death", "level_intro"
 	};
 
 	static readonly string[] Music = { "Ninjago_Theme_02", "Ninjago_Battle_01" };

@@ -14,10 +14,6 @@ public static class Combat
 	/// <summary>The prefabs, once the characters' exist.</summary>
 	public static void Register()
 	{
-		// Shots meet characters only, not each other, the pickups or the level's volumes (on Default).
-		Physics.IgnoreLayerCollision(projectileLayer, 0);
-		Physics.IgnoreLayerCollision(projectileLayer, projectileLayer);
-
 		// Melee forms swing a short slash carried with them; the others shoot.
 		foreach (EElement type in new EElement[] { EElement.GRASS, EElement.SENSEI, EElement.ENEMY, EElement.BOSS1, EElement.BOSS2 })
 		{

@@ -18,6 +18,10 @@ public static class Levels
 		int enemy = LayerMask.NameToLayer("Enemy");
 		Physics.IgnoreLayerCollision(enemy, enemy);
 		Physics.IgnoreLayerCollision(enemy, LayerMask.NameToLayer("Player"));
+		// Shots meet characters only, not each other, the pickups or the level's volumes (on Default).
+		int projectile = LayerMask.NameToLayer("Projectile");
+		Physics.IgnoreLayerCollision(projectile, 0);
+		Physics.IgnoreLayerCollision(projectile, projectile);
 		// A jump (Character.jumpHeight is its launch speed) rises about 3 units, under a roll's fall height.
 		Physics.gravity = Vector3.up * -50;
 	}

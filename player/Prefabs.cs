@@ -17,13 +17,8 @@ public static class Prefabs
 		new Color(0.5f, 0.1f, 0.1f, 1), new Color(0.2f, 0.1f, 0.3f, 1)
 	};
 
-	// The sounds the characters' and level controllers' fields name.
-	static readonly string[] SOUNDS = { "pl_transform", "pl_attack", "pl_hit", "pl_death", "en_attack", "en_hit", "en_death", "level_intro" };
-
 	public static void Register()
 	{
-		foreach (string name in SOUNDS)
-			EngineHost.RegisterAsset("Sounds/" + name, new AudioClip { name = name });
 		AnimationClip[] clips = CharacterClips();
 		foreach (EElement type in System.Enum.GetValues(typeof(EElement)))
 			Character(type, clips);
