@@ -46,10 +46,10 @@ public static class Commands
 			EngineHost.Run(Seconds(words[1]));
 			break;
 		case "press":
-			Hold(Key(words[1]), 0);
+			Hold(Keys(words[1]), 0);
 			break;
 		case "hold":
-			Hold(Key(words[1]), Seconds(words[2]));
+			Hold(Keys(words[1]), Seconds(words[2]));
 			break;
 		case "click":
 			Click(words[1]);
@@ -67,26 +67,41 @@ public static class Commands
 		return float.Parse(word, CultureInfo.InvariantCulture);
 	}
 
-	private static KeyCode Key(string word)
+	/// <summary>
+	/// One key, or several joined by '+'.
+	/// </summary>
+	private static KeyCode[] Keys(string word)
 	{
-		KeyCode key;
-		if (!Enum.TryParse(word, true, out key))
+		string[] names = word.Split('+');
+		KeyCode[] keys = new KeyCode[names.Length];
+		for (int i = 0; i < names.Length; i++)
 		{
-			throw new FormatException();
+			if (!Enum.TryParse(names[i], true, out keys[i]))
+			{
+				throw new FormatException();
+			}
 		}
-		return key;
+		return keys;
 	}
 
 	/// <summary>
-	/// The key goes down for at least one frame, stays down for the seconds given, then comes up.
+	/// The keys go down together for at least one frame, stay down for the seconds given, then come up together.
 	/// </summary>
-	private static void Hold(KeyCode key, float seconds)
+	private static void Hold(KeyCode[] keys, float seconds)
 	{
-		EngineHost.SetKey(key, true);
+		SetKeys(keys, true);
 		EngineHost.Step();
 		EngineHost.Run(seconds);
-		EngineHost.SetKey(key, false);
+		SetKeys(keys, false);
 		EngineHost.Step();
+	}
+
+	private static void SetKeys(KeyCode[] keys, bool down)
+	{
+		foreach (KeyCode key in keys)
+		{
+			EngineHost.SetKey(key, down);
+		}
 	}
 
 	/// <summary>

@@ -52,7 +52,8 @@ public class GUIObject : Neuron
 		GUILayoutFacade layout = Facades<GUILayoutFacade>.Instance;
 		if (dockName != null)
 		{
-			return layout.GetDock(dockName).getNeuron(path) as GUIObject;
+			GUIScreenDock dock = layout.GetDock(dockName);
+			return dock != null ? dock.getNeuron(path) as GUIObject : null;
 		}
 		GUIObject found = layout.getNeuron(path) as GUIObject;
 		foreach (Neuron dock in layout.Children)

@@ -51,6 +51,7 @@ public class GuiTests
 		Boot.Tree();
 		GUIObject title = GUIObject.Find("title", "Options");
 		Assert.False(title.isShown);
+		Assert.Null(GUIObject.Find("title", "Nope"));
 
 		Dock("Options").active = true;
 		Assert.True(title.isShown);
