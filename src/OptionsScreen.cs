@@ -31,7 +31,7 @@ public class OptionsScreen : MonoBehaviour {
 
 	protected virtual void OnScreenDeactivated() {
 		if (_showing) {
-			
+			Facades<NinjagoUserAccountFacade>.Instance.SaveGame();
 			_showing = false;
 		}
 	}

@@ -16,6 +16,8 @@ public class Popup : MonoBehaviour {
 			message._object.guiText = string.Empty;
 			title._object.guiText = string.Empty;
 		} else {
+			message._object.guiText = popup.message;
+			title._object.guiText = popup.title;
 			Facades<AudioFacade>.Instance.PlaySound("message_popup");
 		}
 	}

@@ -21,10 +21,10 @@ public class FlowTests
 	static FlowFacade Flow { get { return Facades<FlowFacade>.Instance; } }
 	static PlayerDataFacade Player { get { return Facades<PlayerDataFacade>.Instance; } }
 
-	/// <summary>The game as the player starts it, at the Intro; toMenu skips on to the main menu.</summary>
-	static void Start(bool toMenu = true)
+	/// <summary>The game as the player starts it, at the Intro; toMenu skips on to the main menu, keepSave restarts.</summary>
+	static void Start(bool toMenu = true, bool keepSave = false)
 	{
-		Boot.Engine();
+		Boot.Engine(keepSave);
 		Project.Setup();
 		Application.LoadLevel("Main");
 		EngineHost.Step();
@@ -183,6 +183,19 @@ public class FlowTests
 		Assert.Contains("[open url] http://localhost/cookie-policy.html", output);
 		Assert.Contains("[open url] http://localhost/terms.html", output);
 		Assert.Contains("[open url] http://localhost/privacy.html", output);
+	}
+
+	[Fact]
+	public void LeavingOptionsKeepsTheMusicOffOverARestart()
+	{
+		Start();
+		Click("MainMenu/Options");
+		Click("Options/musicToggle");
+		Click("Options/back");
+
+		Start(keepSave: true);
+		Assert.False(Player.MusicOn);
+		Assert.Equal(0, Count("[sound] Ninjago_Theme_02"));
 	}
 
 	[Fact]

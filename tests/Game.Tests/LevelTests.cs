@@ -217,6 +217,8 @@ public class LevelTests
 		Press(KeyCode.P);
 		Click("Pause/Quit");
 		Assert.Equal("popup", Flow.CurrentLocation);
+		Assert.Equal("Quit", Text("popup/title"));
+		Assert.Equal("Quit the level?", Text("popup/message"));
 		Click("popup/No");
 		Assert.Equal("Pause", Flow.CurrentLocation);
 		Click("Pause/Quit");
