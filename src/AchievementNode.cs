@@ -5,7 +5,7 @@ namespace Windows
 {
 	/// <summary>
 	/// An `achievement` node, holding its Achievement; each tick it announces a change of progress
-	/// and a completion to the tree, and at load an achievement already complete.
+	/// and a completion to the tree, and at load an achievement already complete or part-way.
 	/// </summary>
 	public class AchievementNode : Neuron
 	{
@@ -41,6 +41,10 @@ namespace Windows
 				if (_progress >= 1)
 				{
 					Announce("onAchievementCompleteFromSave");
+				}
+				else if (_progress > 0)
+				{
+					Announce("onAchievementUpdate");
 				}
 				break;
 			case TICK_STRING:

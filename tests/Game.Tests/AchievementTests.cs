@@ -55,15 +55,21 @@ public class AchievementTests
 	}
 
 	[Fact]
-	public void AfterARestartTheCompletedRowsAreMarkedFromTheSave()
+	public void AfterARestartTheCompletedAndPartWayRowsAreShownFromTheSave()
 	{
 		Boot.Tree();
-		Facades<PlayerDataFacade>.Instance.AddXp(100);
+		PlayerDataFacade player = Facades<PlayerDataFacade>.Instance;
+		player.AddXp(100);
+		player.RecordLevelStats(1, 20, 0, 0);
+		player.RecordLevelStats(2, 0, 5, 0);
 		Facades<NinjagoUserAccountFacade>.Instance.SaveGame();
 
 		Boot.Tree(keepSave: true);
 		Assert.Equal("AchievementUI/achiunlocked", Shown("FirstSteps", "CompletedIcon/image"));
 		Assert.Equal("100%", Shown("FirstSteps", "AchievementProgress/textid"));
-		Assert.Equal("AchievementUI/achilocked", Shown("Slayer", "CompletedIcon/image"));
+		Assert.Equal("AchievementUI/achilocked", Shown("Collector", "CompletedIcon/image"));
+		Assert.Equal("33%", Shown("Collector", "AchievementProgress/textid"));
+		Assert.Equal("50%", Shown("Master", "AchievementProgress/textid"));
+		Assert.Equal("Slayer[X]", Shown("Master", "Subs/Slayer/textid"));
 	}
 }
