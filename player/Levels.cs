@@ -42,11 +42,12 @@ public static class Levels
 	/// </summary>
 	static void Build(int level)
 	{
-		Box("FloorLeft", new Vector3(-6, -1), new Vector3(20, 2));
-		Box("FloorRight", new Vector3(12, -1), new Vector3(8, 2));
+		// The floors and the block run into the walls, so a fast landing flush against a wall is pushed up, not out under it.
+		Box("FloorLeft", new Vector3(-6.5f, -1), new Vector3(21, 2));
+		Box("FloorRight", new Vector3(12.5f, -1), new Vector3(9, 2));
 		Box("WallLeft", new Vector3(-16.5f, 19), new Vector3(1, 40));
 		Box("WallRight", new Vector3(16.5f, 19), new Vector3(1, 40));
-		Box("Block", new Vector3(-15, 2), new Vector3(2, 4));
+		Box("Block", new Vector3(-15.5f, 2), new Vector3(3, 4));
 		Box("Ledge", new Vector3(6, 3.25f), new Vector3(6, 0.5f));
 
 		Marker("PlayerRespawn", new Vector3(-4, 0), "Untagged").AddComponent<CharacterSpawner>();

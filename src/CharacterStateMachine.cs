@@ -133,8 +133,7 @@ public class CharacterStateMachine
 					body.velocity = Vector3.zero;
 				if (body.velocity.y <= 0)
 					setState(EState.FALL);
-				else
-					updateAirborne(jumpPressed);
+				updateAirborne(jumpPressed);
 				break;
 			case EState.FALL:
 				// Still rising off a climb counts toward the fall's height.

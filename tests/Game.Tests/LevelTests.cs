@@ -258,6 +258,13 @@ public class LevelTests
 	{
 		Play();
 		Run(8);
+		// A second press on the frame the rise ends still double-jumps.
+		Hold(KeyCode.UpArrow, 0.1f);
+		Run(8 / 30f);
+		Hold(KeyCode.UpArrow, 0.1f);
+		Assert.Equal(EState.DOUBLE_JUMP, State);
+		Run(2);
+
 		// Onto the block and against the wall above it, too high to climb over.
 		EngineHost.SetKey(KeyCode.LeftArrow, true);
 		Run(1.5f);
@@ -284,5 +291,22 @@ public class LevelTests
 		Assert.False(Player.hasDoubleJumped);
 		Hold(KeyCode.UpArrow, 0.1f);
 		Assert.Equal(EState.WALL_CLIMB, State);
+	}
+
+	[Fact]
+	public void DroppingBackFromAClimbUpTheWallLandsOnTheBlock()
+	{
+		Play();
+		Run(8);
+		EngineHost.SetKey(KeyCode.LeftArrow, true);
+		Run(1.5f);
+		Hold(KeyCode.UpArrow, 0.1f);
+		Run(1);
+		Hold(KeyCode.UpArrow, 0.1f);
+		Run(2.3f);
+		EngineHost.SetKey(KeyCode.LeftArrow, false);
+		Run(2);
+		Assert.Equal(EState.IDLE, State);
+		Assert.Equal(4, Y, 0.1);
 	}
 }
