@@ -46,10 +46,10 @@ public static class Commands
 			EngineHost.Run(Seconds(words[1]));
 			break;
 		case "press":
-			Hold(Keys(words[1]), 0);
+			Hold(KeyCodes(words[1]), 0);
 			break;
 		case "hold":
-			Hold(Keys(words[1]), Seconds(words[2]));
+			Hold(KeyCodes(words[1]), Seconds(words[2]));
 			break;
 		case "click":
 			Click(words[1]);
@@ -70,7 +70,7 @@ public static class Commands
 	/// <summary>
 	/// One key, or several joined by '+'.
 	/// </summary>
-	private static KeyCode[] Keys(string word)
+	private static KeyCode[] KeyCodes(string word)
 	{
 		string[] names = word.Split('+');
 		KeyCode[] keys = new KeyCode[names.Length];
