@@ -26,12 +26,12 @@ public class AnimationOffsetter : MonoBehaviour
 	{
 		doing = true;
 		startTime = Time.time;
+		animation.Stop();
 		foreach(AnimationState anim in animation)
 		{
 			anim.normalizedTime = offset;
 			anim.speed = timescale;
 		}
-		animation.Stop();
 	}
 	
 	void Update()

@@ -65,7 +65,7 @@ public class CamController : MonoBehaviour {
 	{
 		// SnapToPos sets current and target together, so no easing happens afterwards.
 		currentPos = targetPos = new Vector3(pos.x, pos.y, pos.z-dist);
-		targetDistanceFromTarget = -dist;
+		targetDistanceFromTarget = dist;
 		transform.position = currentPos;
 		transform.eulerAngles = targetEulerAngles = currentEulerAngles = eulerAngles;
 	}

@@ -339,6 +339,7 @@ public class LevelController : MonoBehaviour
         else if (enemySpawners.Length > 1)
         {
             // With two or more spawners, the same spawner is never used twice in a row.
+            spawnerIndex = lastEnemySpawnerIdx;
             while (spawnerIndex == lastEnemySpawnerIdx)
                 spawnerIndex = Random.Range(0, enemySpawners.Length);
 

@@ -126,6 +126,10 @@ public class CombatTests
 		Assert.All(enemies.Where(c => c.isBoss), c => Assert.Equal(top, c.parentSpawner.transform.position.y));
 		for (int i = 1; i < enemies.Count; i++)
 			Assert.True(enemies[i].isBoss || enemies[i - 1].isBoss || enemies[i].parentSpawner != enemies[i - 1].parentSpawner);
+		// The first spawner is not every other one: two enemies in a row come from the others.
+		GameObject first = GameObject.FindGameObjectsWithTag("Enemy Spawner")[0];
+		List<Character> normal = enemies.Where(c => !c.isBoss).ToList();
+		Assert.Contains(Enumerable.Range(1, normal.Count - 1), i => normal[i].parentSpawner.gameObject != first && normal[i - 1].parentSpawner.gameObject != first);
 		Assert.True(times[1] - times[0] > times[times.Count - 1] - times[times.Count - 2] + 1);
 		player.isAlwaysInvincible = false;
 		EngineHost.Run(3);
