@@ -20,6 +20,7 @@ public class CharacterCollider : MonoBehaviour
 	private void OnTriggerStay(Collider collider)
 	{
 		collidingWith = collider.transform;
+		exitedLastFrame = false;
 	}
 
 	private void OnTriggerExit(Collider collider)

@@ -29,7 +29,7 @@ public class HUD : MonoBehaviour
 
     float helpHiddenY = -300;
 
-    float iconScaleVel = 0;
+    Dictionary<EElement, float> iconScaleVels = new Dictionary<EElement, float>();
     
     float desiredScrollPercent = 0;
     float scrollPercentVel = 0;
@@ -190,8 +190,11 @@ public class HUD : MonoBehaviour
             if(Mathf.Abs(currentScale - desiredScale) > .01f)
             {
                 // Dividing by timeScale keeps the animation at real-time speed while the game is
-                // slowed; a timeScale of 0 divides by zero. All icons share one iconScaleVel.
+                // slowed; a timeScale of 0 divides by zero. Each icon keeps its own velocity.
+                float iconScaleVel;
+                iconScaleVels.TryGetValue(kvp.Key, out iconScaleVel);
                 float newScale = Mathf.SmoothDamp(kvp.Value.imageData._imageGameObjectAnchor.transform.localScale.x, elementTargetScales[kvp.Key], ref  iconScaleVel, .1f, 999, Time.deltaTime / Time.timeScale);
+                iconScaleVels[kvp.Key] = iconScaleVel;
                 // Z scale is exp(-scale), e.g. 1 at scale 0 and about 0.37 at scale 1.
                 kvp.Value.imageData._imageGameObjectAnchor.transform.localScale = Vector3.right*newScale + Vector3.up*newScale + Vector3.forward*Mathf.Exp(-newScale);
             }
@@ -199,10 +202,10 @@ public class HUD : MonoBehaviour
  
         if(Mathf.Abs(currentXpBarPercent - desiredXpBarPercent) > .001f)
         {	
-        	if(desiredXpBarPercent < currentXpBarPercent)
+        	if(desiredXpBarPercent < currentXpBarPercent || currentXpBarPercent == -1)
         	{
-        		// don't animate backwards! Just snap. This should only happen when
-        		// the XP is reset
+        		// don't animate backwards, nor up from the unset -1! Just snap. This should only
+        		// happen when the XP is reset or on the first update
         		currentXpBarPercent = desiredXpBarPercent;
         	}
         	else

@@ -77,9 +77,9 @@ public class LoadingBarGUITexture : MonoBehaviour
 		
 		barRect = new Rect(_initialX+(Screen.width/2f), Screen.height*0.9f, w, h);
 		
-		// The cover moves right by progress times the unscaled width: 0.5 moves it 127.46 pixels,
+		// The cover moves right by progress times the scaled width: 0.5 moves it half the bar,
 		// uncovering the bar beneath.
-		barCoverRect = new Rect(_initialX + (_lastProgress * rect.width)+(Screen.width/2f), Screen.height*0.9f, w, h);
+		barCoverRect = new Rect(_initialX + (_lastProgress * w)+(Screen.width/2f), Screen.height*0.9f, w, h);
 	}
 	
 	void setUpSplashRect()

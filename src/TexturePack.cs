@@ -83,13 +83,14 @@ public class TexturePack : MonoBehaviour
             string[] split2 = content.Split(new char[] { ' ' });
             // try to parse the floats
             float x, y, w, h;
-            if (!float.TryParse(split2[0], out x) ||
+            if (split2.Length < 4 ||
+                !float.TryParse(split2[0], out x) ||
                 !float.TryParse(split2[1], out y) ||
                 !float.TryParse(split2[2], out w) ||
                 !float.TryParse(split2[3], out h))
             {
-                // Lines whose numbers do not parse are dropped and not counted, so the return
-                // value counts parsed rects plus blank lines.
+                // Lines with fewer than four numbers, or numbers that do not parse, are dropped and
+                // not counted, so the return value counts parsed rects plus blank lines.
                 --count;
                 continue;
             }
