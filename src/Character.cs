@@ -681,7 +681,7 @@ public class Character : MonoBehaviour
 
 			if (isHuman)
 			{
-				LevelController.Instance.camera.targetDistanceFromTarget = 7f;
+				LevelController.Instance.camera.targetDistanceFromTarget = CamController.KILL_CAM_DIST;
 			}
 		}
 

@@ -119,7 +119,7 @@ public class LevelController : MonoBehaviour
     /// tutorial ends when only it is left, and it lets help[1] still be read after the final real
     /// step is removed.
     /// </summary>
-    private List<int> help = new List<int> { 0, 1, 2, 123 };
+    private List<int> help = new List<int> { 0, 1, 2, HUD.NO_HELP };
     public int _scrollProgress = 0;
 
     private bool _gameStarted = false;
@@ -203,7 +203,7 @@ public class LevelController : MonoBehaviour
         if ( Facades<FlowFacade>.Instance.CurrentLocation != "Game" ) return;
 
         if (state == EState.INTRO)
-            UpdateIntro(IntroZoomFunction((introT += introSpeedMultiplier * Time.deltaTime / 4f)));
+            UpdateIntro(IntroZoomFunction((introT += introSpeedMultiplier * Time.deltaTime / INTRO_ZOOM_TIME)));
 
         if (player != null && state == EState.TUTORIAL)
         {
@@ -257,7 +257,7 @@ public class LevelController : MonoBehaviour
         camera.SnapToPos(
             Vector3.Lerp(camIntroStartPos.position, playerRespawn.transform.position, t) + Vector3.Lerp(Vector3.zero, Vector3.up, Mathf.Sin(t * Mathf.PI)) * introCamHumpAmount,
             Vector3.Lerp(camIntroStartPosEulerAngles, Vector3.zero, t),
-            Mathf.Lerp(0, 25, t)
+            Mathf.Lerp(0, CamController.OVERVIEW_DIST, t)
         );
 
         // The IsInvoking check stops StartGame from being queued again on every frame that t stays
@@ -269,7 +269,7 @@ public class LevelController : MonoBehaviour
     public void StartGame()
     {
         state = EState.GAME;
-        camera.SnapToPos( playerRespawn.transform.position, playerRespawn.transform.eulerAngles, 25f);
+        camera.SnapToPos( playerRespawn.transform.position, playerRespawn.transform.eulerAngles, CamController.OVERVIEW_DIST);
         spawnPlayer(0.5f);
 
         // A player with no recorded time gets the tutorial. Element spawners and the run clock
@@ -448,7 +448,7 @@ public class LevelController : MonoBehaviour
     void showResults()
     {
         camera.target = playerRespawn.transform;
-        camera.targetDistanceFromTarget = 25f;
+        camera.targetDistanceFromTarget = CamController.OVERVIEW_DIST;
         Facades<FlowFacade>.Instance.FollowLink("Results");
     }
 
@@ -477,8 +477,8 @@ public class LevelController : MonoBehaviour
         // The delay parameter is not used; the spawn always happens 0.5 s later.
         Invoke( "SpawnPlayerDelay" , 0.5f );
         camera.target = playerRespawn.transform;
-        camera.targetDistanceFromTarget = 10f;
-        camera.followEase = 0.15f;
+        camera.targetDistanceFromTarget = CamController.DEFAULT_DIST;
+        camera.followEase = CamController.REGULAR_FOLLOW_EASE;
     }
 
     private void SpawnPlayerDelay()
@@ -510,11 +510,11 @@ public class LevelController : MonoBehaviour
         setTimeScale(0, 2);
 
         camera.target = bellSpawner.transform;
-        camera.targetDistanceFromTarget = 10f;
+        camera.targetDistanceFromTarget = CamController.BELL_ZOOM_DIST;
         Invoke_TimeScaleIndependent(() =>
         {
             camera.target = player.transform;
-            camera.targetDistanceFromTarget = 10f;
+            camera.targetDistanceFromTarget = CamController.DEFAULT_DIST;
         }, 1.5f);
         Facades<AudioFacade>.Instance.PlaySound("gold_bell_appears", 1f);
     }
@@ -596,9 +596,9 @@ public class LevelController : MonoBehaviour
         set
         {
             _isTransformCam = value;
-            camera.targetDistanceFromTarget = value ? 5f : 10f;
+            camera.targetDistanceFromTarget = value ? CamController.SPECIAL_TRANSFORM_DIST : CamController.DEFAULT_DIST;
             camera.targetEulerAngles = value ? CamController.SLOW_MO_EULER_ANGLES : CamController.REGULAR_EULER_ANGLES;
-            camera.yOffset = value ? -1f : 1f;
+            camera.yOffset = value ? CamController.SLOW_MO_Y_OFFSET : CamController.REGULAR_Y_OFFSET;
             setTimeScale( _isTransformCam ? 0.2f : 1 , 0f );
         }
     }

@@ -140,7 +140,7 @@ public class MainMenu : MonoBehaviour {
 			float centreDist = Mathf.Abs(box.guiObject.gameObject.transform.position.x);
 			// Scale falls from 1 at the centre to 0.6 half a spacing away; at a quarter of a
 			// spacing it is 0.8.
-			float scale = Mathf.Lerp(1, MIN_SCALE, Mathf.Clamp01(2 * centreDist / box.spacing));
+			float scale = Mathf.Lerp(MAX_SCALE, MIN_SCALE, Mathf.Clamp01(2 * centreDist / box.spacing));
 			float zValue = centreDist * EASE_TIME_FAST;
 			if (selectedLevel != box.levelNumber) {
 				// A box that has already shrunk to the minimum and is not selected stays at the

@@ -26,7 +26,7 @@ public class OptionsScreen : MonoBehaviour {
 
 		_showing = true;
 
-		versionLabel._object.guiText = "v27";
+		versionLabel._object.guiText = Bamboo.VERSION;
 	}
 
 	protected virtual void OnScreenDeactivated() {

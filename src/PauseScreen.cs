@@ -11,7 +11,7 @@ public class PauseScreen : OptionsScreen {
 		_timeScaleAtPause = Time.timeScale;
 		Time.timeScale = 0;
 		keysEnabled = false;
-		versionLabel._object.guiText = "v27";
+		versionLabel._object.guiText = Bamboo.VERSION;
 	}
 
 	protected override void OnScreenDeactivated() {

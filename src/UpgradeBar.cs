@@ -51,11 +51,11 @@ public class UpgradeBar
 	{
 		_data = data;
 
-		// Fixed at 5 fills and 3 icons; the scene must contain Fill0..Fill4 and icon0..icon2 or
-		// errors are logged and later calls fail on null entries.
-		_fills = new GUIObject[5];
-		_fillFadeOuts = new GUIObject[5];
-		for(int i = 0; i < 5; ++i)
+		// Fixed at GRADES_PER_LEVEL (5) fills and MAX_UPGRADE_LEVEL (3) icons; the scene must
+		// contain Fill0..Fill4 and icon0..icon2 or errors are logged and later calls fail on null entries.
+		_fills = new GUIObject[PlayerDataFacade.GRADES_PER_LEVEL];
+		_fillFadeOuts = new GUIObject[PlayerDataFacade.GRADES_PER_LEVEL];
+		for(int i = 0; i < PlayerDataFacade.GRADES_PER_LEVEL; ++i)
 		{
 			string fillName = string.Format("RankBar/Fill{0}", i);
 			_fills[i] = bar._object.getNeuron(fillName) as GUIObject;
@@ -78,9 +78,9 @@ public class UpgradeBar
 			}
 		}
 
-		_icons = new GUIObject[3];
-		_iconSplashes = new GUIObject[3];
-		for(int i = 0; i < 3; ++i)
+		_icons = new GUIObject[PlayerDataFacade.MAX_UPGRADE_LEVEL];
+		_iconSplashes = new GUIObject[PlayerDataFacade.MAX_UPGRADE_LEVEL];
+		for(int i = 0; i < PlayerDataFacade.MAX_UPGRADE_LEVEL; ++i)
 		{
 			string iconGroupName = string.Format("iconGroup/icon{0}splash", i);
 			_iconSplashes[i] = bar._object.getNeuron(iconGroupName) as GUIObject;
