@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Security.Cryptography.X509Certificates;
 using UnityEngine;
 using DeepThought;
 using Windows;
@@ -107,7 +106,7 @@ public class AchievementUI : Neuron
             uiObject.getChild("AchievementName").getChild("textid").Text = achivements[index].Key;
             // Rows stack downward with a 2-unit gap. With a height of 40, row 3 sits at yoffset 3
             // * 42 = 126.
-            uiObject.getChild("bounds").getChild("yoffset").Number = ( float )index * ( uiObject.getChild( "bounds" ).getChild( "height" ).Number + 2f );
+            uiObject.getChild("bounds").getChild("yoffset").Number = index * ( uiObject.getChild( "bounds" ).getChild( "height" ).Number + 2f );
             if(achivements[index].HasTag("showSubRequirements")){
 
                 // A hidden "Subs" container is built as markup and merged into the row. Each

@@ -694,8 +694,7 @@ public class Character : MonoBehaviour
 	/// </summary>
 	public Character TransformToType(EElement type)
 	{
-		GameObject obj;
-		obj = ResourceLoader.Instantiate(GetCharacterResourcePath(type), transform.position, transform.rotation);
+		GameObject obj = ResourceLoader.Instantiate(GetCharacterResourcePath(type), transform.position, transform.rotation);
 		Character character = obj.GetComponent<Character>();
 		
 		character.isOriginal = false;

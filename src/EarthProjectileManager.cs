@@ -14,7 +14,7 @@ public class EarthProjectileManager : MonoBehaviour {
 	public void FireProjectile(int weaponLevel,Vector3 position){
 		// weaponLevel is an index into projectiles; existing projectiles are reset and reused, not
 		// created.
-		EarthProjectile ep =  (EarthProjectile)projectiles[weaponLevel];
+		EarthProjectile ep = projectiles[weaponLevel];
 		ep.Reset(position);
 	}
 

@@ -67,10 +67,8 @@ public class GUIRenderFacade : Neuron
 	{
 		Debug.Log ("Initialising GUI Rendering");
 
-		byte passedCount = 0;
-
 		foreach (Neuron camRoot in _cameraNodes) {
-			passedCount += CreateCamera(camRoot) ? (byte)1 : (byte)0;
+			CreateCamera(camRoot);
 		}
 
 		Facades<GUIRenderFacade>.Register(this);

@@ -33,18 +33,18 @@ public class LevelDataFacade : Neuron
 
     public Neuron GetLevel( int levelNumber )
     {
-        return getNeuron( string.Format( "levels/level{0}" , ( object )levelNumber ) );
+        return getNeuron( string.Format( "levels/level{0}" , levelNumber ) );
     }
 
     public string GetLevelStringIDRel( int levelNumber )
     {
         // This is the localisation key without the "MainMenu." prefix that GetLevelStringID adds.
-        return string.Format( "levelName{0}" , ( object ) levelNumber.ToString() );
+        return string.Format( "levelName{0}" , levelNumber.ToString() );
     }
 
     public string GetLevelStringID( int levelNumber )
     {
-        return string.Format( "MainMenu.levelName{0}" , ( object ) levelNumber.ToString() );
+        return string.Format( "MainMenu.levelName{0}" , levelNumber.ToString() );
     }
 
     public string GetLevelName( int levelNumber )

@@ -58,15 +58,13 @@ public class LoadingBarGUITexture : MonoBehaviour
 		Rect rect = new Rect(-120.8f, -300f, 254.92f, 26f);
 		// Rect values are scaled by the ratio of the design size to the screen. With initialWidth
 		// 1024 on a 2048-wide screen, scaleDiff is 0.5 and the bar width becomes 509.84.
-		float scale = rect.width / rect.height;
-		float scaleDiff = (float)initialWidth / Screen.width;
+		float scaleDiff = initialWidth / Screen.width;
 		float scaleDiffy = initialHeight / Screen.height;
 		
 		float h = rect.height/scaleDiffy;
 		float w = rect.width/scaleDiff;
 		
 		float x = rect.x/scaleDiff;
-		float y = rect.y/scaleDiffy;
 		
 		// The bar's x origin is captured on the first call only, so later resolution changes don't
 		// move it.

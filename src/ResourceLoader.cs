@@ -29,16 +29,12 @@ public class ResourceLoader
 	
 	public static GameObject Instantiate(string path)
 	{
-		GameObject go = (GameObject)GameObject.Instantiate(GetPrefabRef(path));
-		
-		return go;
+		return (GameObject)GameObject.Instantiate(GetPrefabRef(path));
 	}
 	
 	public static GameObject Instantiate(string path, Vector3 position, Quaternion rotation)
 	{
-		GameObject go = (GameObject)GameObject.Instantiate(GetPrefabRef(path), position, rotation);
-		
-		return go;
+		return (GameObject)GameObject.Instantiate(GetPrefabRef(path), position, rotation);
 	}
 	
 	/// <summary>

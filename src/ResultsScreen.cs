@@ -47,7 +47,6 @@ public class ResultsScreen : MonoBehaviour {
 		bottomBar._object.gameObject.transform.position = Vector3.zero;
 		resultsPanel._object.gameObject.transform.position = Vector3.zero;
 		PlayerDataFacade playerData = Facades<PlayerDataFacade>.Instance;
-		LevelDataFacade levelData = Facades<LevelDataFacade>.Instance;
 		title._object.guiText = Facades<LevelDataFacade>.Instance.GetLevelName(currentLevel);
 		elementsCollected._object.guiText = (LevelController.Instance.numElementsCollected).ToString();
 		enemiesDefeated._object.guiText = (LevelController.Instance.numEnemiesKilled).ToString("N0");
@@ -82,12 +81,10 @@ public class ResultsScreen : MonoBehaviour {
 			messageButton._object.active = messageButtonText._object.visible = false;
 		}
 
-		int p = playerData.level;
-		int q = playerData.level + 1;
-		currLvl._object.guiText = p.ToString();
-		nextLvl._object.guiText = q.ToString();
+		currLvl._object.guiText = playerData.level.ToString();
+		nextLvl._object.guiText = (playerData.level + 1).ToString();
 		// XP fills a bar 0.6818182 wide at most; at 50 of 200 XP the width is about 0.17.
-		xpBar._object.bounds.width = Mathf.Lerp(0f, XPBARWIDTH, (float)playerData.xp / (float)playerData.currentLevelXpDelta);
+		xpBar._object.bounds.width = Mathf.Lerp(0f, XPBARWIDTH, (float)playerData.xp / playerData.currentLevelXpDelta);
 		//should be after the bounds have changed
 		xpBar.PollBounds();
 		StartTransition();
