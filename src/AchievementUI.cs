@@ -38,29 +38,29 @@ public class AchievementUI : Neuron
     //we then update the dock in the UI to reflect this
     private void OnAchievementComplete(Neuron messageItem)
     {
-        string str = messageItem.getChild("achievementName").Text;
-        Achievement achj = Achievement.Find(str);
-        if(achj == null ) { return; }
+        string achievementName = messageItem.getChild("achievementName").Text;
+        Achievement achievement = Achievement.Find(achievementName);
+        if(achievement == null ) { return; }
         // Each row in the dock is named after its achievement key in Initialise, so the key is
         // what finds the row here.
-        Neuron ach = this._dock.getChild( achj.Key );
-        ach.getChild("CompletedIcon").getChild("image").Text = "AchievementUI/achiunlocked";
+        Neuron row = this._dock.getChild( achievement.Key );
+        row.getChild("CompletedIcon").getChild("image").Text = "AchievementUI/achiunlocked";
         // Progress is scaled and rounded to a whole percent, e.g. 0.456 shows as "46%".
-        float num = Mathf.Round(achj.Progress * 100);
-        ach.getChild("AchievementProgress").getChild("textid").Text = num + "%";
-        if(achj.HasTag("showSubRequirements")) refeshSubRequirement(ach, achj);
+        float percent = Mathf.Round(achievement.Progress * 100);
+        row.getChild("AchievementProgress").getChild("textid").Text = percent + "%";
+        if(achievement.HasTag("showSubRequirements")) refeshSubRequirement(row, achievement);
     }
     //called when an achivement has been updated
     //Then update UI to show new status
     private void OnAchievementUpdate(Neuron messageItem)
     {
-        string str = messageItem.getChild("achievementName").Text;
-        Achievement achj = Achievement.Find(str);
-        if(achj == null) { return; }
-        Neuron ach = this._dock.getChild(achj.Key);
-        float log = Mathf.Round(achj.Progress * 100);
-        ach.getChild("AchievementProgress").getChild("textid").Text = log + "%";
-        if(achj.HasTag("showSubRequirements")) refeshSubRequirement(ach, achj);
+        string achievementName = messageItem.getChild("achievementName").Text;
+        Achievement achievement = Achievement.Find(achievementName);
+        if(achievement == null) { return; }
+        Neuron row = this._dock.getChild(achievement.Key);
+        float percent = Mathf.Round(achievement.Progress * 100);
+        row.getChild("AchievementProgress").getChild("textid").Text = percent + "%";
+        if(achievement.HasTag("showSubRequirements")) refeshSubRequirement(row, achievement);
     }
 
     /// <summary>
@@ -68,17 +68,17 @@ public class AchievementUI : Neuron
     /// the key followed by "[X]". The label is looked up by that key in the row's "Subs" container,
     /// where Initialise builds it.
     /// </summary>
-    private void refeshSubRequirement(Neuron guiObj, Achievement achi)
+    private void refeshSubRequirement(Neuron row, Achievement achievement)
     {
-        foreach(AchievementRequirement req in achi.Requirements){
+        foreach(AchievementRequirement req in achievement.Requirements){
             if( req.HasCompleted){
                 Neuron node = this.getRoot().getNeuron(req.Location);
                 // Requirements whose node is not of type "achievement" get no label here or in
                 // Initialise, so they are skipped.
                 if(node.getType() == "achievement") {
                     AchievementNode subAchievement = (AchievementNode)node;
-                    string myText = subAchievement.AchievementReference.Key;
-                    guiObj.getChild("Subs").getChild(myText).getChild("textid").Text = myText + "[X]";
+                    string subKey = subAchievement.AchievementReference.Key;
+                    row.getChild("Subs").getChild(subKey).getChild("textid").Text = subKey + "[X]";
                 }
             }
         }
@@ -112,21 +112,21 @@ public class AchievementUI : Neuron
                 // A hidden "Subs" container is built as markup and merged into the row. Each
                 // sub-achievement label is named by its key so refeshSubRequirement can later
                 // change "[ ]" to "[X]".
-                string tempStr = "<uiobj name=\"Subs\" zdepth=\"5.0\" active=\"false\"><anchor name=\"anchor\" left=\"true\" top=\"true\" right=\"false\" bottom=\"false\" anchorModeH=\"center\" anchorModeV=\"center\"/><rect name=\"bounds\" xoffset=\"0\" yoffset=\"10\" width=\"502\" height=\"32\"/>";
+                string subsMarkup = "<uiobj name=\"Subs\" zdepth=\"5.0\" active=\"false\"><anchor name=\"anchor\" left=\"true\" top=\"true\" right=\"false\" bottom=\"false\" anchorModeH=\"center\" anchorModeV=\"center\"/><rect name=\"bounds\" xoffset=\"0\" yoffset=\"10\" width=\"502\" height=\"32\"/>";
                 float offset = 0f;
                 foreach(AchievementRequirement req in achivements[index].Requirements){
                     Neuron node = this.getRoot().getNeuron(req.Location);
                     if(node.getType() == "achievement"){
                         AchievementNode subAchievement = (AchievementNode)node;
-                        string myText = subAchievement.AchievementReference.Key;
-                        tempStr += "<uiobj name=\""+myText+"\" zdepth=\"5.0\" textid=\""+ myText+"[ ]\" textfont=\"bebasNeue_24\" textalign=\"left\" textanchor=\"top\" textscale=\"1\"><anchor name=\"anchor\" left=\"true\" top=\"true\" right=\"false\" bottom=\"false\" anchorModeH=\"center\" anchorModeV=\"center\"/><rect name=\"bounds\" xoffset=\""+(10+offset).ToString()+"\" yoffset=\"30\" width=\"502\" height=\"32\"/></uiobj>";
+                        string subKey = subAchievement.AchievementReference.Key;
+                        subsMarkup += "<uiobj name=\""+subKey+"\" zdepth=\"5.0\" textid=\""+ subKey+"[ ]\" textfont=\"bebasNeue_24\" textalign=\"left\" textanchor=\"top\" textscale=\"1\"><anchor name=\"anchor\" left=\"true\" top=\"true\" right=\"false\" bottom=\"false\" anchorModeH=\"center\" anchorModeV=\"center\"/><rect name=\"bounds\" xoffset=\""+(10+offset).ToString()+"\" yoffset=\"30\" width=\"502\" height=\"32\"/></uiobj>";
                         // Labels are placed 200 units apart horizontally starting at 10, so the
                         // third label sits at xoffset 410.
                         offset += 200;
                     }
                 }
-                tempStr+="</uiobj>";
-                uiObject.merge(tempStr);
+                subsMarkup+="</uiobj>";
+                uiObject.merge(subsMarkup);
             }
         }
     }

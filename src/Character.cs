@@ -776,15 +776,15 @@ public class Character : MonoBehaviour
 
 			// Walks every renderer under this object and only when the value changes, to avoid
 			// per-frame GetComponentsInChildren during flashing.
-			Renderer[] utilizers = GetComponentsInChildren<Renderer>();
+			Renderer[] renderers = GetComponentsInChildren<Renderer>();
 
-			foreach (Renderer utilizer in utilizers)
-				utilizer.enabled = value;
+			foreach (Renderer childRenderer in renderers)
+				childRenderer.enabled = value;
 
-			SkinnedMeshRenderer[] skinnedUtilizers = GetComponentsInChildren<SkinnedMeshRenderer>();
+			SkinnedMeshRenderer[] skinnedRenderers = GetComponentsInChildren<SkinnedMeshRenderer>();
 
-			foreach (SkinnedMeshRenderer skinnedUtilizer in skinnedUtilizers)
-				skinnedUtilizer.enabled = value;
+			foreach (SkinnedMeshRenderer skinnedRenderer in skinnedRenderers)
+				skinnedRenderer.enabled = value;
 
 			_isVisible = value;
 		}

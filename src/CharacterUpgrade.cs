@@ -39,11 +39,11 @@ public class CharacterUpgrade : MonoBehaviour
 	void OnScreenActivated()
 	{
 		Debug.Log("Character Upgrade Screen Activated");
-		PlayerDataFacade pdf = Facades<PlayerDataFacade>.Instance;
+		PlayerDataFacade playerData = Facades<PlayerDataFacade>.Instance;
 
-		damageBar.Initialise(pdf, pdf.damage);
-		speedBar.Initialise(pdf, pdf.speed);
-		livesBar. Initialise(pdf, pdf.lives);
+		damageBar.Initialise(playerData, playerData.damage);
+		speedBar.Initialise(playerData, playerData.speed);
+		livesBar. Initialise(playerData, playerData.lives);
 
 		// All three bars share one _maxFill and _maxUpgrade taken from damageBar, so differing
 		// counts would end some bars early or never.
@@ -56,7 +56,7 @@ public class CharacterUpgrade : MonoBehaviour
 			Debug.LogWarning("Icons are different amounts. This code won't work.");
 		}
 
-		pointsToSpend._object.guiText= pdf.levelPointsToSpend.ToString();
+		pointsToSpend._object.guiText= playerData.levelPointsToSpend.ToString();
 
 		_maxFill = damageBar.numGrades;
 		_maxUpgrade = damageBar.numLevels;
@@ -183,8 +183,8 @@ public class CharacterUpgrade : MonoBehaviour
 	/// </summary>
 	void UpdateTransitioningBar()
 	{
-		float debugProg = (Time.time - _transitionTime)/(CHAR_TRANSITION_LEN);
-		if(debugProg > 1)
+		float progress = (Time.time - _transitionTime)/(CHAR_TRANSITION_LEN);
+		if(progress > 1)
 		{
 			_currentChar ++;
 			// Lowering fillLevel takes the non-animating path in the setter, redrawing pips one

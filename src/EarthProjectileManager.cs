@@ -14,8 +14,8 @@ public class EarthProjectileManager : MonoBehaviour {
 	public void FireProjectile(int weaponLevel,Vector3 position){
 		// weaponLevel is an index into projectiles; existing projectiles are reset and reused, not
 		// created.
-		EarthProjectile ep = projectiles[weaponLevel];
-		ep.Reset(position);
+		EarthProjectile projectile = projectiles[weaponLevel];
+		projectile.Reset(position);
 	}
 
 }

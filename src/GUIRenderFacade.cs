@@ -289,13 +289,13 @@ public class GUIRenderFacade : Neuron
 		camGo.AddComponent<GUILayer>();
 
 		// if the neurons values exist then reapply these values to overwrite the defaults
-		Neuron tmp = camRootNode.tryGetChild("depth");
-		if (tmp != null)
-			newCamera.depth += (byte)tmp.getValue().getNumber();
+		Neuron valueNode = camRootNode.tryGetChild("depth");
+		if (valueNode != null)
+			newCamera.depth += (byte)valueNode.getValue().getNumber();
 
-		tmp = camRootNode.tryGetChild("farClipPlane");
-		if (tmp != null)
-			newCamera.farClipPlane = tmp.getValue().getNumber();
+		valueNode = camRootNode.tryGetChild("farClipPlane");
+		if (valueNode != null)
+			newCamera.farClipPlane = valueNode.getValue().getNumber();
 
 		Neuron enabledNode = camRootNode.tryGetChild(ENABLED_STRING);
 		// A camera is enabled unless an enabled node exists and is false.

@@ -8,11 +8,11 @@ using UnityEngine;
 /// </summary>
 public class GUIVertexColours 
 {
-	private	GUIEd_Object	_o;
+	private	GUIEd_Object	_mono;
 
-	public GUIVertexColours(GUIEd_Object o)
+	public GUIVertexColours(GUIEd_Object mono)
 	{
-		_o = o;
+		_mono = mono;
 	}
 
 	/// <summary>
@@ -25,12 +25,12 @@ public class GUIVertexColours
 	{
 		get
 		{
-			return _o.topLeft;
+			return _mono.topLeft;
 		}
 		
 		set
 		{
-			_o.topLeft = value;
+			_mono.topLeft = value;
 		}
 	}
 
@@ -44,12 +44,12 @@ public class GUIVertexColours
 	{
 		get
 		{
-			return _o.topRight;
+			return _mono.topRight;
 		}
 		
 		set
 		{
-			_o.topRight = value;
+			_mono.topRight = value;
 		}
 	}
 
@@ -63,12 +63,12 @@ public class GUIVertexColours
 	{
 		get
 		{
-			return _o.bottomLeft;
+			return _mono.bottomLeft;
 		}
 		
 		set
 		{
-			_o.bottomLeft = value;
+			_mono.bottomLeft = value;
 		}
 	}
 
@@ -82,12 +82,12 @@ public class GUIVertexColours
 	{
 		get
 		{
-			return _o.bottomRight;
+			return _mono.bottomRight;
 		}
 		
 		set
 		{
-			_o.bottomRight = value;
+			_mono.bottomRight = value;
 		}
 	}
 
@@ -104,21 +104,21 @@ public class GUIVertexColours
 		{
 			// Color is a struct, so each corner is copied, changed and written back so the
 			// object's property setter runs.
-			Color col = _o.topLeft;
+			Color col = _mono.topLeft;
 			col.a = value;
-			_o.topLeft = col;
+			_mono.topLeft = col;
 			
-			col = _o.topRight;
+			col = _mono.topRight;
 			col.a = value;
-			_o.topRight = col;
+			_mono.topRight = col;
 			
-			col = _o.bottomLeft;
+			col = _mono.bottomLeft;
 			col.a = value;
-			_o.bottomLeft = col;
+			_mono.bottomLeft = col;
 			
-			col = _o.bottomRight;
+			col = _mono.bottomRight;
 			col.a = value;
-			_o.bottomRight = col;
+			_mono.bottomRight = col;
 		}
 	}
 }

@@ -370,25 +370,25 @@ public class HUD : MonoBehaviour
 
     public static void UpdateLevelAndXP()
     {
-        PlayerDataFacade pdf = Facades<PlayerDataFacade>.Instance;
+        PlayerDataFacade playerData = Facades<PlayerDataFacade>.Instance;
         
-        if(pdf == null)               { Debug.LogError("UpdateLevelAndXP: no pdf"); return; }
+        if(playerData == null)        { Debug.LogError("UpdateLevelAndXP: no player data"); return; }
         if(Instance == null)          { Debug.LogError("UpdateLevelAndXP: no HUD instance"); return; }
         if(Instance.currentLevel== null) { Debug.LogError("UpdateLevelAndXP: no current level"); return; }
         if(Instance.currentLevel._object== null) { Debug.LogError("UpdateLevelAndXP: no current level object"); return; }
         
-        Instance.currentLevel._object.guiText = pdf.level.ToString();
-        Instance.nextLevel._object.guiText = (pdf.level+1).ToString();
-        Instance.desiredXpBarPercent = pdf.xpPercent;
+        Instance.currentLevel._object.guiText = playerData.level.ToString();
+        Instance.nextLevel._object.guiText = (playerData.level+1).ToString();
+        Instance.desiredXpBarPercent = playerData.xpPercent;
 
         // Level-up sound and flash play only when the level rises from a value seen earlier.
-        if(pdf.level > Instance.prevLevel)
+        if(playerData.level > Instance.prevLevel)
         {
             Facades<AudioFacade>.Instance.PlaySound("level_up", 1);
             Instance.leveledUpAnimTimer = LEVELED_UP_ANIM_TIME;
         }
 
-        Instance.prevLevel = pdf.level;
+        Instance.prevLevel = playerData.level;
     }
 
     float originalBarWidth

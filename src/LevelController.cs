@@ -483,13 +483,13 @@ public class LevelController : MonoBehaviour
 
     private void SpawnPlayerDelay()
     {
-        Character temp = playerRespawn.spawn(
+        Character character = playerRespawn.spawn(
             ResourceLoader.GetPrefabRef(Character.GetCharacterResourcePath(INITIAL_CHARACTER))
         ).GetComponent<Character>();
-        camera.target = temp.transform;
+        camera.target = character.transform;
 
         // Hit points are the lives stat plus 2.
-        temp.hitPoints = Facades<PlayerDataFacade>.Instance.lives.Value.Int + 2;
+        character.hitPoints = Facades<PlayerDataFacade>.Instance.lives.Value.Int + 2;
 
         UnityEngine.Debug.Log(
             "PLAYER STATS: damage: " + Facades<PlayerDataFacade>.Instance.damage.Value.Int +

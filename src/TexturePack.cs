@@ -80,14 +80,14 @@ public class TexturePack : MonoBehaviour
             string content = split[1].Trim();
 
             // split the 4 numbers
-            string[] split2 = content.Split(new char[] { ' ' });
+            string[] numbers = content.Split(new char[] { ' ' });
             // try to parse the floats
             float x, y, w, h;
-            if (split2.Length < 4 ||
-                !float.TryParse(split2[0], out x) ||
-                !float.TryParse(split2[1], out y) ||
-                !float.TryParse(split2[2], out w) ||
-                !float.TryParse(split2[3], out h))
+            if (numbers.Length < 4 ||
+                !float.TryParse(numbers[0], out x) ||
+                !float.TryParse(numbers[1], out y) ||
+                !float.TryParse(numbers[2], out w) ||
+                !float.TryParse(numbers[3], out h))
             {
                 // Lines with fewer than four numbers, or numbers that do not parse, are dropped and
                 // not counted, so the return value counts parsed rects plus blank lines.

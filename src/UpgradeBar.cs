@@ -47,7 +47,7 @@ public class UpgradeBar
         get { return _fills.Length; }
     }
 
-	public void Initialise(PlayerDataFacade pdf, DeepThought.Neuron data)
+	public void Initialise(PlayerDataFacade playerData, DeepThought.Neuron data)
 	{
 		_data = data;
 
@@ -107,7 +107,7 @@ public class UpgradeBar
 		_animate = false;
 		_currentAnimationObject = null;
 
-		pdf.GetUpgradeStat(_data, out _upgradeLevel, out _fillLevel);
+		playerData.GetUpgradeStat(_data, out _upgradeLevel, out _fillLevel);
 
 		upgradeLevel = _upgradeLevel;
 		fillLevel = _fillLevel;
@@ -117,9 +117,9 @@ public class UpgradeBar
 
 	public void UpdateData()
 	{
-		PlayerDataFacade pdf = Facades<PlayerDataFacade>.Instance;
+		PlayerDataFacade playerData = Facades<PlayerDataFacade>.Instance;
 
-		pdf.SetUpgradeStat(_data, _upgradeLevel, _fillLevel);
+		playerData.SetUpgradeStat(_data, _upgradeLevel, _fillLevel);
 	}
 
 	public void Update()
@@ -211,9 +211,9 @@ public class UpgradeBar
 			}
 
 			int currentPip = 0;
-			foreach(GUIObject bar in _fills)
+			foreach(GUIObject fill in _fills)
 			{
-				bar.alpha = (_fillLevel > currentPip) ? 1 : .25f;
+				fill.alpha = (_fillLevel > currentPip) ? 1 : .25f;
 				currentPip ++;
 			}
 		}
@@ -240,10 +240,10 @@ public class UpgradeBar
 			}
 			
 			currentPip = 0;
-			foreach(GUIObject icon in _iconSplashes)
+			foreach(GUIObject splash in _iconSplashes)
 			{
 				// Earned icons have their splash dimmed to half; unearned ones keep a full splash.
-				icon.alpha = (_upgradeLevel > currentPip) ? .5f : 1;
+				splash.alpha = (_upgradeLevel > currentPip) ? .5f : 1;
 				currentPip ++;
 			}
 		}
