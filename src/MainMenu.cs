@@ -76,7 +76,7 @@ public class MainMenu : MonoBehaviour {
 		// Assigning through the setter turns on the selected box's play button and interaction.
 		selectedLevel = _selectedLevelSave;
 		keysEnabled = false;
-		Facades<AudioFacade>.Instance.StartMusic("Ninjago_Theme_02", EASE_TIME_FAST);
+		Facades<AudioFacade>.Instance.StartMusic("Ninjago_Theme_02", 0.1f);
 		Time.timeScale = 1;
 		Facades<GUILayoutFacade>.Instance.RemoveScreenDock("Intro");
 		UpdateBoxes();
@@ -109,7 +109,7 @@ public class MainMenu : MonoBehaviour {
 		}
 
 		// Only eases and rescales while the container is more than 0.1 from its target.
-		if (Mathf.Abs(boxContainer.gameObject.transform.position.x - boxContainerTarget.x) > EASE_TIME_FAST) {
+		if (Mathf.Abs(boxContainer.gameObject.transform.position.x - boxContainerTarget.x) > 0.1f) {
 			boxContainer.gameObject.transform.position = Vector3.SmoothDamp(boxContainer.gameObject.transform.position, boxContainerTarget, ref boxContainerVel, easeTime);
 			UpdateBoxes();
 		}
@@ -141,7 +141,7 @@ public class MainMenu : MonoBehaviour {
 			// Scale falls from 1 at the centre to 0.6 half a spacing away; at a quarter of a
 			// spacing it is 0.8.
 			float scale = Mathf.Lerp(MAX_SCALE, MIN_SCALE, Mathf.Clamp01(2 * centreDist / box.spacing));
-			float zValue = centreDist * EASE_TIME_FAST;
+			float zValue = centreDist / Z_SPACING;
 			if (selectedLevel != box.levelNumber) {
 				// A box that has already shrunk to the minimum and is not selected stays at the
 				// minimum.
