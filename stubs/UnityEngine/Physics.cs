@@ -179,7 +179,6 @@ namespace UnityEngine
 
 		const float Skin = 1e-4f;
 		static Dictionary<(long, long), Pair> current = new Dictionary<(long, long), Pair>();
-		static readonly Dictionary<Type, MethodInfo[]> receivers = new Dictionary<Type, MethodInfo[]>();
 
 		internal static void Reset()
 		{
