@@ -52,7 +52,8 @@ public class UpgradeBar
 		_data = data;
 
 		// Fixed at GRADES_PER_LEVEL (5) fills and MAX_UPGRADE_LEVEL (3) icons; the scene must
-		// contain Fill0..Fill4 and icon0..icon2 or errors are logged and later calls fail on null entries.
+		// contain Fill0..Fill4 and icon0..icon2 or errors are logged and later calls fail on null
+		// entries.
 		_fills = new GUIObject[PlayerDataFacade.GRADES_PER_LEVEL];
 		_fillFadeOuts = new GUIObject[PlayerDataFacade.GRADES_PER_LEVEL];
 		for(int i = 0; i < PlayerDataFacade.GRADES_PER_LEVEL; ++i)
